@@ -1,0 +1,123 @@
+/// <summary>
+///自定义的GameLangManager
+/// </summary>
+public class GameLangManager
+{
+    public delegate void LanguageChangeDele(GameLanguage language);
+
+
+    #region 获取单例
+
+    protected static GameLangManager _instance;
+
+    private GameLangManager()
+    {
+    }
+
+    public static GameLangManager GetInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new GameLangManager();
+        }
+        return _instance;
+    }
+
+    #endregion
+
+    #region 多语言
+
+    /// <summary>
+    /// Defaults to TC. The setter raises languageChangeEvt only on an actual change; assigning the
+    /// current language is silent.
+    /// </summary>
+    private GameLanguage _localLang = GameLanguage.TC;
+
+    public GameLanguage localLang
+    {
+        get { return _localLang; }
+        set
+        {
+            GameLanguage preValue = _localLang;
+            if (preValue != value)
+            {
+                _localLang = value;
+                DispatchEvent(value);
+            }
+        }
+    }
+
+    public event LanguageChangeDele languageChangeEvt;
+
+    #endregion
+
+    public void Startup()
+    {
+        LoadLang();
+    }
+
+    public void Terminate()
+    {
+    }
+
+    /// <summary>
+    /// Registers the UI text for the current language, e.g. TC gives "TCUI.xml". Changing the
+    /// language later does not register a new file here.
+    /// </summary>
+    void LoadLang()
+    {
+        string uiFilePath = GetPrefix() + "UI.xml";
+
+       
+        AlbenorClientDataManager.GetInstance()
+            .RegistClientData(3, uiFilePath, GameUILangDataForm.GetInstance());
+    }
+
+    /// <summary>
+    /// A language outside SC, EN and TC gives an empty prefix, so the file is just "UI.xml".
+    /// </summary>
+    public string GetPrefix()
+    {
+        string prefix = string.Empty;
+        switch (_localLang)
+        {
+            case GameLanguage.SC:
+                prefix = "SC";
+                break;
+            case GameLanguage.EN:
+                prefix = "EN";
+                break;
+            case GameLanguage.TC:
+                prefix = "TC";
+                break;
+        }
+        return prefix;
+
+
+    }
+
+    /// <summary>
+    /// 所有语言包数据加载完后，主动触发语言改变事件
+    /// </summary>
+    void OnLangDataLoaded()
+    {
+        DispatchEvent(_localLang);
+    }
+
+    void DispatchEvent(GameLanguage lang)
+    {
+        if (languageChangeEvt != null)
+        {
+            languageChangeEvt(lang);
+        }
+    }
+
+    /// <summary>
+    /// Always reads from the UI form, whatever other form may hold the key.
+    /// </summary>
+    public string GetString(string key)
+    {
+        string data = GameUILangDataForm.GetInstance().GetString(key);
+        return data;
+    }
+}

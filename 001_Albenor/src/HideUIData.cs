@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideUIData : MonoBehaviour
+{
+	/// <summary>
+	/// HideUIPart deactivates every non-null entry in this array.
+	/// </summary>
+	public GameObject[] hideDataList;
+}

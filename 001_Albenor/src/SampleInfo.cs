@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members of its own beyond MonoBehaviour.
+/// </summary>
+public class SampleInfo : MonoBehaviour {
+}

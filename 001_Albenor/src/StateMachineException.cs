@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Common base, so callers can catch every state machine error together.
+/// </summary>
+public class StateMachineException : Exception
+{
+
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// UGUI placeholder with no behaviour of its own.
+/// </summary>
+public class UGUIProgressBar : ProgressBarWidget
+{
+}
