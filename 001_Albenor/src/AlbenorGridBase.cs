@@ -194,8 +194,9 @@ public class AlbenorGridBase : IEnumerable<AlbenorGridCell>
 	}
 
 	protected int PosToIndex(Vector2 pos) {
-		// Positions are not checked per axis: x = Width on row 0 maps to the first cell of row 1,
-		// and only indices outside the whole list give null.
+		// Each axis is checked, so x = Width on row 0 gives -1 rather than the first cell of row 1.
+		if (pos.x < 0 || pos.x >= _gridWidth || pos.y < 0 || pos.y >= _gridHeight)
+			return -1;
 		return (int)(pos.y * _gridWidth + pos.x);
 	}
 

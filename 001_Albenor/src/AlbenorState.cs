@@ -20,7 +20,7 @@ public class AlbenorStateTransition<T, STATE_TYPE>
 	
     public void ExecuteTransition(object param)
     {
-        _fsm.DoTransition(this);
+        _fsm.DoTransition(this, param);
     }
 	
     public bool isValid()

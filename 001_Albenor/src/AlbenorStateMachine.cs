@@ -252,13 +252,13 @@ public class AlbenorStateMachine<T, STATE_TYPE> : IUpdateListener
     /// 执行转换
     /// </summary>
     /// <param name="tran"></param>
-    internal void DoTransition(AlbenorStateTransition<T, STATE_TYPE> tran)
+    internal void DoTransition(AlbenorStateTransition<T, STATE_TYPE> tran, object param)
     {
         // A transition fires only from its own source, so a transition held from another state
         // cannot move the machine.
         if (_currentState == tran.sourceState)
         {
-            Internal_ChangeState(tran.targetState, null);
+            Internal_ChangeState(tran.targetState, param);
         }
         else
         {
@@ -315,7 +315,7 @@ public class AlbenorStateMachine<T, STATE_TYPE> : IUpdateListener
             _currentState.OnEnter(param);
         }
 
-        InvokeStateChangeEvent(_previousState, _currentState);
+        InvokeStateChangeEvent(_currentState, _previousState);
     }
 
     /// <summary>

@@ -211,7 +211,7 @@ public class SStateMachine<T> : IUpdateListener
             _currentState.OnEnter(param);
         }
 
-        InvokeStateChangeEvent(_previousState, _currentState);
+        InvokeStateChangeEvent(_currentState, _previousState);
     }
 
     /// <summary>

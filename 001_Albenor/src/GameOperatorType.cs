@@ -1,0 +1,7 @@
+/// <summary>
+/// Which operator publishes the game; AlbenorGameConfiger keeps it as a setting.
+/// </summary>
+public enum GameOperatorType
+{
+    None
+}

@@ -1,0 +1,9 @@
+namespace Albenor.Tokenizer
+{
+    /// <summary>
+    /// The word that a TrieNode ends.
+    /// </summary>
+    public class Term
+    {
+    }
+}
