@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. The host (a program or a test) calls RunFrame for
 // each frame: it advances Time, then calls Start, Update, the coroutines, LateUpdate and OnGUI on
-// the scripts of the active objects, as the engine does. There is no rendering.
+// the scripts of the active objects, as the engine does. There is no rendering. ApplicationPause
+// sends OnApplicationPause, as the engine does when the application is paused or resumed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,6 +63,21 @@ namespace UnityEngine
         public static void Click(Vector2 screenPoint)
         {
             _clicks.Add(screenPoint);
+        }
+
+        /// <summary>
+        /// The application is paused (true) or resumed (false): the running scripts get
+        /// OnApplicationPause with that state.
+        /// </summary>
+        public static void ApplicationPause(bool pauseStatus)
+        {
+            foreach (MonoBehaviour behaviour in ActiveBehaviours())
+            {
+                if (IsRunning(behaviour))
+                {
+                    Invoke(behaviour, "OnApplicationPause", pauseStatus);
+                }
+            }
         }
 
         private static bool IsRunning(MonoBehaviour behaviour)
