@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start. It sits on EntryObject, starts the framework's managers when it wakes and drives
-/// SDevidedUpdater, and through it every IUpdateListener, once a frame.
+/// SDevidedUpdater, and through it every IUpdateListener, once a frame. It also polls the voice
+/// engine once GV has one, and hands the application's pause and resume to GV.
 /// </summary>
 public class AlbenorEntry : MonoBehaviour
 {
@@ -14,5 +15,11 @@ public class AlbenorEntry : MonoBehaviour
     void Update()
     {
         SDevidedUpdater.GetInstance().DivideUpdate(Time.deltaTime);
+        GV.GetInstance().Update();
+    }
+
+    void OnApplicationPause(bool pauseStatus)
+    {
+        GV.GetInstance().OnApplicationPause(pauseStatus);
     }
 }
