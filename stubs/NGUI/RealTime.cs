@@ -1,0 +1,10 @@
+// Stand-in for NGUI's RealTime: time that does not follow Time.timeScale.
+using UnityEngine;
+
+public static class RealTime
+{
+    public static float time
+    {
+        get { return Time.realtimeSinceStartup; }
+    }
+}

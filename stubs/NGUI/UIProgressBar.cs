@@ -1,0 +1,31 @@
+// Stand-in for NGUI's UIProgressBar: keeps a value from 0 to 1 and runs onChange, with
+// UIProgressBar.current set to it, when the value changes.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour
+{
+    public static UIProgressBar current;
+
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField]
+    protected float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set
+        {
+            float clamped = Mathf.Clamp01(value);
+            if (mValue == clamped)
+            {
+                return;
+            }
+            mValue = clamped;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
+    }
+}
