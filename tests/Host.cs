@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +11,19 @@ using Xunit;
 /// </summary>
 internal static class Host
 {
+    public delegate bool Condition();
+
+    /// <summary>
+    /// The tests' persistent-data folder, a fresh one removed when they end.
+    /// </summary>
+    public static readonly string PersistentDataPath = Path.Combine(Path.GetTempPath(), "albenor-tests-" + Guid.NewGuid().ToString("N"));
+
+    static Host()
+    {
+        Environment.SetEnvironmentVariable(Application.PersistentDataPathSetting, PersistentDataPath);
+        AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(PersistentDataPath, true); };
+    }
+
     public static GameObject Start()
     {
         GameObject entry = GameObject.Find("EntryObject");
@@ -28,6 +44,21 @@ internal static class Host
         for (int i = 0; i < count; i++)
         {
             EngineHost.RunFrame(seconds);
+        }
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, for five seconds at most.
+    /// </summary>
+    public static void RunUntil(Condition done)
+    {
+        Start();
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!done())
+        {
+            Assert.True(DateTime.Now < end, "Timed out");
+            EngineHost.RunFrame(0.1f);
+            Thread.Sleep(1);
         }
     }
 }

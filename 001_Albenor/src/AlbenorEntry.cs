@@ -9,6 +9,8 @@ public class AlbenorEntry : MonoBehaviour
     void Awake()
     {
         AlbenorGameConfiger.GetInstance();
+        AlbenorResourceManager.GetInstance().Startup();
+        AlbenorBasicResLoader.GetInstance().BeginLoad();
     }
 
     void Update()

@@ -20,4 +20,14 @@ public static class AlbenorGeneralUtils
         }
         return component;
     }
+
+    /// <summary>
+    /// The id at the head of a resource name, before the first '_': "19800_zouyan" gives "19800"; a
+    /// name without '_' is its own id.
+    /// </summary>
+    public static string ResNameToID(string name)
+    {
+        int index = name.IndexOf('_');
+        return index < 0 ? name : name.Substring(0, index);
+    }
 }

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Albenor.Commons.Logs;
-using Albenor.Commons.Utils;
 
 namespace Albenor.Commons.Bundles {
 	/// <summary>
@@ -40,12 +38,6 @@ namespace Albenor.Commons.Bundles {
 			return Regex.Replace(name, "\\.[a-zA-Z0-9-_]+$", "");
 		}
 
-		public override bool IsDone {
-			get {
-				return request.isDone;
-			}
-		}
-
 		public override float Progress {
 			get {
 				return request.progress;
@@ -65,6 +57,7 @@ namespace Albenor.Commons.Bundles {
 			} else {
 				Error = string.Format("Not found the Asset[{0}].", name);
 			}
+			IsDone = true;
 			RaiseOnCallback();
 		}
 
@@ -255,6 +248,7 @@ namespace Albenor.Commons.Bundles {
 					bundle = null;
 				}
 				IsDone = true;
+				RaiseOnCallback();
 			}
 		}
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine.Networking;
 #endif
 using Albenor.Commons;
-using Albenor.Commons.Life;
 
 namespace Albenor.Commons.Bundles
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.Networking;
 #endif
 using Albenor.Commons;
-using Albenor.Commons.Life;
 
 namespace Albenor.Commons.Bundles
 {
@@ -55,6 +54,7 @@ namespace Albenor.Commons.Bundles
 				}
 #endif
 			}
+			result.Result = true;
 			result.IsDone = true;
 		}
 	}

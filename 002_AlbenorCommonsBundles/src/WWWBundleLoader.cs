@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Albenor.Commons;
-using Albenor.Commons.Life;
 
 namespace Albenor.Commons.Bundles
 {
