@@ -21,7 +21,13 @@ internal static class Host
     static Host()
     {
         Environment.SetEnvironmentVariable(Application.PersistentDataPathSetting, PersistentDataPath);
-        AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(PersistentDataPath, true); };
+        AppDomain.CurrentDomain.ProcessExit += delegate
+        {
+            if (Directory.Exists(PersistentDataPath))
+            {
+                Directory.Delete(PersistentDataPath, true);
+            }
+        };
     }
 
     public static GameObject Start()

@@ -1,0 +1,121 @@
+using System;
+using Albenor.Commons.Bundles;
+using UnityEngine;
+using Xunit;
+
+public class BundleTests
+{
+    /// <summary>
+    /// Starts the resources again, so that no bundle is loaded yet.
+    /// </summary>
+    private static IResources FreshResources()
+    {
+        Host.Start();
+        AlbenorResourceManager.GetInstance().Startup();
+        return BundleResources.GetResources();
+    }
+
+    private static T Wait<T>(IAsyncResult<T> result)
+    {
+        Host.RunUntil(delegate { return result.IsDone; });
+        return result.Result;
+    }
+
+    [Fact]
+    public void ABundleLoadsWithItsDependenciesOnceAndUnloadsWithTheLastReference()
+    {
+        IResources resources = FreshResources();
+        BundleLoader dialog = (BundleLoader)Wait(resources.LoadAssetBundle("UI/Dialog"));
+        Assert.Null(dialog.Error);
+        Assert.Equal("Toast", dialog.LoadAsset<GameObject>("Toast").name);
+        Assert.Equal(new string[] { "ui/1000", "shaders/1000" }, dialog.Dependencies.ConvertAll(d => d.Name).ToArray());
+        BundleLoader common = dialog.Dependencies[0];
+        Assert.NotNull(common.Bundle);
+
+        Assert.Same(dialog, Wait(resources.LoadAssetBundle("ui/dialog")));
+        dialog.Dispose();
+        Assert.NotNull(dialog.Bundle);
+        dialog.Dispose();
+        Assert.Null(dialog.Bundle);
+        Assert.Null(common.Bundle);
+        Assert.Throws<ObjectDisposedException>(() => dialog.LoadAsset<GameObject>("Toast"));
+    }
+
+    [Fact]
+    public void AssetsLoadByPathFromTheirBundleOrFromResources()
+    {
+        IResources resources = FreshResources();
+        Bundle[] both = Wait(resources.LoadAssetBundle("UI/1000", "Scenes/Main"));
+        Assert.Equal(2, both.Length);
+        Array.ForEach(both, b => b.Dispose());
+
+        GameObject atlas = Wait(resources.LoadAssetAsync<GameObject>("UI/1000"));
+        Assert.Equal("1000", atlas.name);
+        Assert.Same(atlas, Wait(resources.LoadAssetAsync<GameObject>("UI/1000")));
+        GameObject local = Wait(resources.LoadAssetAsync<GameObject>("Creature/LootItem.prefab"));
+        Assert.Equal("LootItem", local.name);
+    }
+
+    [Fact]
+    public void MissingBundlesAndAssetsEndWithAnError()
+    {
+        IResources resources = FreshResources();
+        IAsyncResult<Bundle> bundle = resources.LoadAssetBundle("UI/Nothing");
+        IAsyncResult<Bundle[]> some = resources.LoadAssetBundle("UI/1000", "UI/Nothing");
+        IAsyncResult<GameObject> notInBundle = resources.LoadAssetAsync<GameObject>("ClientData/data");
+        IAsyncResult<GameObject> notInResources = resources.LoadAssetAsync<GameObject>("UI/Nothing");
+        IAsyncResult<TextAsset> otherType = resources.LoadAssetAsync<TextAsset>("UI/1000");
+        Host.RunUntil(delegate { return notInBundle.IsDone && notInResources.IsDone && otherType.IsDone; });
+
+        Assert.True(bundle.IsDone && some.IsDone);
+        Assert.Contains("ui/nothing", (bundle.Error + some.Error).ToLower());
+        Assert.Empty(some.Result);
+        Assert.Contains("ClientData/data", notInBundle.Error);
+        Assert.Null(notInBundle.Result);
+        Assert.Contains("UI/Nothing", notInResources.Error);
+        Assert.NotNull(otherType.Error);
+    }
+
+    [Fact]
+    public void PreloadedGroupsHoldTheirBundlesUntilUnloaded()
+    {
+        FreshResources();
+        AlbenorResourceManager manager = AlbenorResourceManager.GetInstance();
+        manager.PreLoad("group", "UI/Dialog");
+        manager.PreLoad("group", "Scenes/Main", "UI/1000");
+        IResources resources = BundleResources.GetResources();
+        BundleLoader dialog = (BundleLoader)Wait(resources.LoadAssetBundle("UI/Dialog"));
+        BundleLoader scene = (BundleLoader)Wait(resources.LoadAssetBundle("Scenes/Main"));
+        dialog.Dispose();
+        scene.Dispose();
+        Assert.NotNull(dialog.Bundle);
+        Assert.NotNull(scene.Bundle);
+
+        manager.UnLoad("group");
+        manager.UnLoad("group");
+        Assert.Null(dialog.Bundle);
+        Assert.Null(scene.Bundle);
+    }
+
+    [Fact]
+    public void ASceneLoadsFromItsBundleAndCallsBack()
+    {
+        Host.Start();
+        BundleManager manager = UnityEngine.Object.FindObjectOfType<BundleManager>();
+        SceneLoader loader = new SceneLoader(manager, manager.Manifest.GetDescription("scenes/main"), "Scenes/Main.unity");
+        SceneLoader missing = new SceneLoader(manager, new BundleDescription("scenes/none"), "Scenes/None");
+        bool loaded = false;
+        bool failed = true;
+        loader.OnCallback(r => loaded = r.Result);
+        missing.OnCallback(r => failed = r.Result);
+        manager.StartCoroutine(loader.Load());
+        manager.StartCoroutine(missing.Load());
+        Host.RunUntil(delegate { return loader.IsDone && missing.IsDone; });
+
+        Assert.True(loaded);
+        Assert.Equal(1f, loader.Progress);
+        Assert.Null(manager.Get("scenes/main"));
+        Assert.False(failed);
+        Assert.NotNull(missing.Error);
+    }
+}
