@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Albenor.Commons.Bundles;
 using UnityEngine;
 using Xunit;
@@ -74,6 +75,20 @@ public class BundleTests
         Assert.Null(notInBundle.Result);
         Assert.Contains("UI/Nothing", notInResources.Error);
         Assert.NotNull(otherType.Error);
+    }
+
+    [Fact]
+    public void TheManifestLinksDependenciesAndTakesTheFirstVariant()
+    {
+        string text = "{\"bundles\": [" +
+            "{\"name\": \"ui/a.hd\", \"hash\": \"1\", \"dependencies\": [\"ui/b\"]}," +
+            "{\"name\": \"ui/a.sd\", \"hash\": \"2\", \"dependencies\": []}," +
+            "{\"name\": \"ui/b\", \"hash\": \"3\", \"dependencies\": []}]}";
+        BundleManifest manifest = BundleManifest.Parser(text, new List<string> { "sd", "hd" });
+
+        Assert.Equal("ui/a.sd", manifest.GetDescription("ui/a").Name);
+        Assert.Equal("ui/b", manifest.GetDescription("ui/a.hd").GetAllDependencies()[0].Name);
+        Assert.Null(BundleManifest.Parser(text, null).GetDescription("ui/a"));
     }
 
     [Fact]

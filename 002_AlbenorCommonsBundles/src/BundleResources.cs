@@ -83,7 +83,7 @@ namespace Albenor.Commons.Bundles
         /// </summary>
         public IAsyncResult<T> LoadAssetAsync<T>(string path) where T : Object
         {
-            T asset = manager.GetAsset<T>(path);
+            T asset = manager.GetAsset<Object>(path) as T;
             if (asset != null)
             {
                 return new AsyncResult<T>(asset);

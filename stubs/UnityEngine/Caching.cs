@@ -25,11 +25,15 @@ namespace UnityEngine
             return File.Exists(GetCachedPath(url, hash));
         }
 
+        /// <summary>
+        /// The file appears whole or not at all.
+        /// </summary>
         internal static void Store(string url, Hash128 hash, byte[] bytes)
         {
             string path = GetCachedPath(url, hash);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, bytes);
+            File.WriteAllBytes(path + ".part", bytes);
+            File.Move(path + ".part", path, true);
         }
     }
 }

@@ -41,11 +41,6 @@ namespace UnityEngine
             return _files.TryGetValue(path.ToLowerInvariant(), out found) ? found : new List<string>();
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
