@@ -1,3 +1,4 @@
+using Albenor.Commons.Execution;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,7 @@ public class AlbenorEntry : MonoBehaviour
         AlbenorGameConfiger.GetInstance();
         AlbenorResourceManager.GetInstance().Startup();
         AlbenorBasicResLoader.GetInstance().BeginLoad();
+        Executors.Startup();
     }
 
     void Update()

@@ -5,7 +5,7 @@ public class MD5Algorithm
 
     }
     /// <summary>
-    /// Delegates to CustomMD5, not DotNetMD5, so the exact output format rests on that class.
+    /// Delegates to CustomMD5, which is DotNetMD5: lower-case hex pairs joined by dashes.
     /// </summary>
     public static string GetMD5LowerString(string input)
     {
