@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -94,7 +95,8 @@ public class DownloadTests
 
             Assert.True(result.Result);
             Assert.Equal(1f, result.Progress);
-            Assert.Equal(new string[] { files[0].UniqueFullName, files[1].UniqueFullName }, server.requested.ToArray());
+            // The two downloads run side by side, so they may reach the server in either order.
+            Assert.Equal(new string[] { files[0].UniqueFullName, files[1].UniqueFullName }.OrderBy(n => n), server.requested.OrderBy(n => n));
             Assert.True(Caching.IsVersionCached(files[1].UniqueFullName, Hash128.Parse(files[1].Hash)));
 
             IAsyncResult<bool> missing = downloader.Download(new List<BundleDescription> { new BundleDescription("ui/none") });
