@@ -4,6 +4,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = new Color(1f, 1f, 1f, 1f);
+        public Shader shader;
     }
 
     public class Renderer : Component
@@ -17,6 +18,11 @@ namespace UnityEngine
         {
             get { return _sharedMaterial; }
             set { _sharedMaterial = value; }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return new Material[] { _sharedMaterial }; }
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+public enum BulletEffectViewType
+{
+    Line,
+    Parabola,
+    IgnoreDirection,
+}

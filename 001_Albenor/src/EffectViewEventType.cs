@@ -1,0 +1,7 @@
+public enum EffectViewEventType
+{
+    TargetChange,
+    BulletHit,
+    EndEvent,
+    GoThrough,
+}

@@ -1,0 +1,7 @@
+public enum FXMountType
+{
+    MOUNT,
+    MOUNT_LOCAL,
+    NONE,
+    MOUNT_FACE_CAMERA,
+}

@@ -1,0 +1,10 @@
+public enum FXViewType
+{
+    Common,
+    Bullet,
+    ColliderBullet,
+    Chain,
+    NoTargetBullet,
+    Simple,
+    Sustain,
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine's colliders: no physics runs. A contact reaches a script as the
+// engine's OnTriggerEnter(Collider) message, sent with SendMessage.
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+    }
+
+    public class BoxCollider : Collider
+    {
+    }
+
+    public class CapsuleCollider : Collider
+    {
+    }
+}
