@@ -29,6 +29,8 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
     /// </summary>
     protected override void OnSpawned()
     {
+        isComplete = false;
+        runTime = 0;
         switch (type)
         {
             case BulletEffectViewType.Line:
@@ -191,11 +193,7 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
         startOffset = new Vector3(0, 0, offset);
     }
 
-    /// <summary>
-    /// Engine messages use the name OnTriggerEnter, so this method is not called by the trigger
-    /// system under its current name.
-    /// </summary>
-    private void OnTriggleEnter(Collider other)
+    private void OnTriggerEnter(Collider other)
     {
         if (other is CapsuleCollider)
         {

@@ -50,6 +50,8 @@ public class ChainEffectViewObject : AbstractEffectViewObject
 
     protected override void OnSpawned()
     {
+        isComplete = false;
+        _vec = Vector3.zero;
     }
 
     protected override void OnDespawned()
@@ -127,8 +129,7 @@ public class ChainEffectViewObject : AbstractEffectViewObject
                 _vec = Vector3.back;
             }
 
-            // The squared distance is compared with the radius itself, not the radius squared.
-            if (checkPos.sqrMagnitude < _endAreaRadius)
+            if (checkPos.sqrMagnitude < _endAreaRadius * _endAreaRadius)
             {
                 transform.position = _targetTransform.position;
             }

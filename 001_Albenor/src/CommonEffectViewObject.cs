@@ -30,8 +30,8 @@ public class StartTimeComparer : IComparer<EffectViewElement>
 }
 
 /// <summary>
-/// Sorts negative lastTime (never ends) first and larger lastTime next, so the soonest ending sits
-/// at the end. This uses lastTime, while FrameUpdate checks endTime.
+/// Sorts negative lastTime (never ends) first and later endTime next, so the soonest ending sits
+/// at the end.
 /// </summary>
 public class EndTimeComparer : IComparer<EffectViewElement>
 {
@@ -57,11 +57,11 @@ public class EndTimeComparer : IComparer<EffectViewElement>
             }
         }
 
-        if (up.lastTime > down.lastTime)
+        if (up.endTime > down.endTime)
         {
             return -1;
         }
-        else if (up.lastTime < down.lastTime)
+        else if (up.endTime < down.endTime)
         {
             return 1;
         }

@@ -140,6 +140,7 @@ public class EffectViewElement {
             }
         }
         _additionRotation = additionRotation;
+        terminateFlag = false;
         // Applies _additionRotation once to startRotation; Pause subtracts it again so pause and
         // resume stay balanced.
         Resume();

@@ -23,8 +23,7 @@ public class IngoreDirectionBulletEffectView : BulletTypeBase {
             checkPos.x = 0.0f;
             checkPos.y = 0.0f;
 
-            // The squared distance is compared with the radius itself, not the radius squared.
-            if (checkPos.sqrMagnitude < endRadius)
+            if (checkPos.sqrMagnitude < endRadius * endRadius)
             {
                 source.position = target.position;
             }

@@ -45,6 +45,9 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
 
     protected override void OnSpawned()
     {
+        isComplete = false;
+        currCount = 0;
+        lastTime = 0.0f;
     }
 
     /// <summary>
@@ -65,6 +68,7 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
                 Destroy(enumerator.Current.Key);
             }
         }
+        bullets.Clear();
     }
 
     public override bool IsComplete

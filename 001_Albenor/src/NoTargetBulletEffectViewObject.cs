@@ -37,6 +37,8 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
 
 
     protected override void OnSpawned() {
+        isComplete = false;
+        currentStayTime = 0;
     }
 
     protected override void OnDespawned() {

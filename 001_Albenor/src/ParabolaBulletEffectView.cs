@@ -33,7 +33,7 @@ public class ParabolaBulletEffectView : BulletTypeBase {
             var distance = targetPos - source.position;
 
             // 水平方向的时间
-            var interval = distance.magnitude / currVelocity.z;
+            var interval = distance.magnitude / Mathf.Abs(currVelocity.z);
 
             // 加速度
             accelerated = 2 * (distance - currVelocity * interval) / Mathf.Pow(interval,2);

@@ -28,6 +28,7 @@ public class SustainedEffectViewObject : AbstractEffectViewObject {
     }
 
     protected override void OnSpawned() {
+        _lastTime = 0;
         if (_effectObj == null) {
             _effectObj = GameObject.Instantiate(effectPrefab.gameObject) as GameObject;
         } else {
