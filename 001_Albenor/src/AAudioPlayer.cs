@@ -103,7 +103,7 @@ public abstract class AAudioPlayer : MonoBehaviour
 	/// </summary>
 	public virtual  void Stop()
 	{
-		// Stop does not halt the AudioSource; it only clears the flag and notifies listeners.
+		this.source.Stop();
 		this._playing = false;
 		if (this.OnPlayStopped != null)
 		{
