@@ -14,6 +14,7 @@ public class AlbenorEntry : MonoBehaviour
         AlbenorResourceManager.GetInstance().Startup();
         AlbenorBasicResLoader.GetInstance().BeginLoad();
         Executors.Startup();
+        AudioManager.GetInstance();
     }
 
     void Update()
