@@ -12,6 +12,7 @@ public class AlbenorEntry : MonoBehaviour
         AlbenorGameConfiger.GetInstance();
         AlbenorResourceManager.GetInstance().Startup();
         AlbenorBasicResLoader.GetInstance().BeginLoad();
+        PlayerPrefsHelper.StartUp();
     }
 
     void Update()

@@ -60,6 +60,15 @@ public class HttpMessage : CustomBufMessage
         _httpEx = null;
     }
 
+    public void OverrideUrl(string url)
+    {
+        if (url == null)
+        {
+            throw new ArgumentNullException("url");
+        }
+        _wwwUrl = url;
+    }
+
     public void Send()
     {
         _httpEx = null;

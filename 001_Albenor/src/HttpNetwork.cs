@@ -30,6 +30,7 @@ public class HttpNetwork : AbstractNetwork
         HttpMessage hmsg = message as HttpMessage;
         try
         {
+            hmsg.OverrideUrl(mURL);
             hmsg.Send();
             _httpRequestList.Add(hmsg);
         }

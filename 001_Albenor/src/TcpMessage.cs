@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 
 
-public class TcpMessage : CustomBufMessage {
+public class TcpMessage : CustomBufMessage, ITcpMessage {
         
 	public TcpMessage()
 	{
@@ -35,7 +35,7 @@ public class TcpMessage : CustomBufMessage {
 	private void DecodeSessionId(Socket input) {
 		int byte_read_sessionId = 0;
 		do {
-			byte_read_sessionId += input.Receive(_sendHead, byte_read_sessionId, 2, SocketFlags.None);
+			byte_read_sessionId += input.Receive(_sendHead, byte_read_sessionId, 2 - byte_read_sessionId, SocketFlags.None);
 		} while(byte_read_sessionId < 2);
 		_sessionId = (short)(_sendHead[0] <<8 | _sendHead[1]);
 	}

@@ -179,7 +179,9 @@ public class TcpNetwork : AbstractNetwork {
 	}
 	
 	protected virtual void CollectMessage(TcpMessage msg) {
-		_receivedMessages.Add(msg);
+		lock (_receivedMessages) {
+			_receivedMessages.Add(msg);
+		}
 	}
 	
 	private void CloseSocket() {

@@ -70,7 +70,10 @@ public class ThreadMessageReceiver : MonoBehaviour, ITcpMessageReceiver
                     {
                         tcpMsg.decode(_socket);
                     }
-                    mReceiveList.Add(msg);
+                    lock (mReceiveList)
+                    {
+                        mReceiveList.Add(msg);
+                    }
                 }
                 else
                 {

@@ -44,6 +44,14 @@ public class WWWMessage : CustomBufMessage {
 	}
 
 
+	public void OverrideUrl(string url)
+	{
+		if(url == null) {
+			throw new ArgumentNullException("url");
+		}
+		_wwwUrl = url;
+	}
+
 	public void Send() {
 		Debug.LogWarning("Send WWW Msg [" + _wwwUrl + "]");
 		

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class WWWNetwork : AbstractNetwork {
 	
+	private string mURL;
+	
 	private MessageFactoryBase<WWWMessage> _msgFactory = new MessageFactoryBase<WWWMessage>();
 	
 	protected List<WWWMessage> WWWRequest = new List<WWWMessage>();
@@ -12,7 +14,7 @@ public class WWWNetwork : AbstractNetwork {
 
 	public override void Connect (string param)
 	{
-		
+		mURL = param;
 	}
 
 
@@ -29,6 +31,7 @@ public class WWWNetwork : AbstractNetwork {
 		WWWMessage _msg = message as WWWMessage;
 		try {
 			
+			_msg.OverrideUrl(mURL);
 			_msg.Send();
 			_msg.OnSent();
 			WWWRequest.Add(_msg);

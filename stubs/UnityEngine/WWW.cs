@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's WWW: a download of a file:// or http:// URL that a coroutine can
-// wait on (it is an IEnumerator that runs until the download is done), with its bytes, text, error
-// and the asset bundle read from the bytes.
+// Stand-in for the Unity engine's WWW: a download of a file:// or http:// URL, or a POST to it,
+// that a coroutine can wait on (it is an IEnumerator that runs until the download is done), with
+// its bytes, text, error and the asset bundle read from the bytes.
 using System;
 using System.Collections;
 using System.Text;
@@ -13,8 +13,17 @@ namespace UnityEngine
         private readonly string _url;
         private AssetBundle _assetBundle;
 
-        public WWW(string url) : this(url, null)
+        public WWW(string url) : this(url, (Hash128?)null)
         {
+        }
+
+        /// <summary>
+        /// Posts the data to the URL; without data it fetches the URL as WWW(url) does.
+        /// </summary>
+        public WWW(string url, byte[] postData)
+        {
+            _url = url;
+            _download = new WebDownload(url, null, postData);
         }
 
         private WWW(string url, Hash128? hash)

@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine's downloader behind WWW and UnityWebRequest: fetches a file:// or
-// http(s):// URL in the background, counts the bytes as they come, and with a version hash keeps
-// the bytes in the Caching folder and serves them from there next time.
+// http(s):// URL in the background (or posts data to it), counts the bytes as they come, and with
+// a version hash keeps the bytes in the Caching folder and serves them from there next time.
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -14,6 +15,7 @@ namespace UnityEngine
         private static readonly HttpClient _client = new HttpClient();
 
         private readonly string _url;
+        private readonly byte[] _postData;
         private readonly Task<byte[]> _task;
         private long _received;
         private long _length = -1;
@@ -21,9 +23,17 @@ namespace UnityEngine
         /// <summary>
         /// With a hash the download goes through the cache.
         /// </summary>
-        public WebDownload(string url, Hash128? hash)
+        public WebDownload(string url, Hash128? hash) : this(url, hash, null)
+        {
+        }
+
+        /// <summary>
+        /// With post data an http(s) URL gets a POST of it.
+        /// </summary>
+        public WebDownload(string url, Hash128? hash, byte[] postData)
         {
             _url = url;
+            _postData = postData;
             _task = Task.Run(() => Fetch(hash));
         }
 
@@ -103,7 +113,13 @@ namespace UnityEngine
 
         private async Task<byte[]> Get()
         {
-            using (HttpResponseMessage response = await _client.GetAsync(_url, HttpCompletionOption.ResponseHeadersRead))
+            HttpRequestMessage request = new HttpRequestMessage(_postData != null ? HttpMethod.Post : HttpMethod.Get, _url);
+            if (_postData != null)
+            {
+                request.Content = new ByteArrayContent(_postData);
+                request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+            }
+            using (HttpResponseMessage response = await _client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
             {
                 if (!response.IsSuccessStatusCode)
                 {

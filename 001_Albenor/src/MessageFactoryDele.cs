@@ -1,0 +1,4 @@
+/// <summary>
+/// Hands out a message for a receiver to decode into.
+/// </summary>
+public delegate MessageBase MessageFactoryDele();
