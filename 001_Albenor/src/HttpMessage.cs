@@ -132,6 +132,7 @@ public class HttpMessage : CustomBufMessage
         catch (Exception e)
         {
             Debug.LogError(e.ToString());
+            _httpEx = e;
         }
         _done = true;
     }
