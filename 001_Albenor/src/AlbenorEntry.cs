@@ -15,6 +15,7 @@ public class AlbenorEntry : MonoBehaviour
         AlbenorBasicResLoader.GetInstance().BeginLoad();
         Executors.Startup();
         AudioManager.GetInstance();
+        PlayerPrefsHelper.StartUp();
     }
 
     void Update()

@@ -60,6 +60,15 @@ public class HttpMessage : CustomBufMessage
         _httpEx = null;
     }
 
+    public void OverrideUrl(string url)
+    {
+        if (url == null)
+        {
+            throw new ArgumentNullException("url");
+        }
+        _wwwUrl = url;
+    }
+
     public void Send()
     {
         _httpEx = null;
@@ -123,6 +132,7 @@ public class HttpMessage : CustomBufMessage
         catch (Exception e)
         {
             Debug.LogError(e.ToString());
+            _httpEx = e;
         }
         _done = true;
     }
