@@ -463,11 +463,10 @@ public abstract class AAlbenorModuleBase
             Debug.LogError("CreateUI InstantiateUI[" + uiname + "] Failed");
             return null;
         }
-        // The component is added when the prefab lacks it, and foreground/background handlers are
-        // attached before OnCreate so no event is missed.
+        // The component is added when the prefab lacks it, and the foreground handler is attached
+        // before OnCreate so no event is missed; CloseUI attaches the background one for each close.
         AAlbenorUIBase ui = AlbenorGeneralUtils.EnsureComponent(prefab, type) as AAlbenorUIBase;
         ui.OnUIDidEnterForground += HandleOnUIDidEnterForground;
-        ui.OnUIDidEnterBackground += HandleOnUIDidEnterBackground;
         ui.OnCreate(uiIndex, this);
         return ui;
     }

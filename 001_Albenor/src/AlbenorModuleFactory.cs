@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Albenor;
-using BehaviorTree;
 using UnityEngine;
-using CrasheyeLib.ResourceManagement;
 //动态模块加载
 public class AlbenorModuleFactory
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CSharpCore;
 /// <summary>
 /// 语言包数据表基类
 /// </summary>

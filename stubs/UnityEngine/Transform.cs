@@ -139,6 +139,14 @@ namespace UnityEngine
             return current;
         }
 
+        /// <summary>
+        /// The older name of Find.
+        /// </summary>
+        public Transform FindChild(string name)
+        {
+            return Find(name);
+        }
+
         public IEnumerator GetEnumerator()
         {
             return _children.ToArray().GetEnumerator();

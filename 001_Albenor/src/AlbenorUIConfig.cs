@@ -1,0 +1,7 @@
+/// <summary>
+/// How the screens are scripted.
+/// </summary>
+public enum AlbenorUIConfig
+{
+    UseLua
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A container of item views.
+/// </summary>
+public abstract class ContainerWidget : WidgetBase
+{
+    protected SUIItemContainer itemContainer;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A list that pops up to choose an item.
+/// </summary>
+public abstract class PopupWidget : WidgetBase
+{
+}

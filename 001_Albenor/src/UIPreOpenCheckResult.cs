@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether AlbenorGUIManager may show a screen.
+/// </summary>
+public enum UIPreOpenCheckResult
+{
+    CanOpen
+}

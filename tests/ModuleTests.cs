@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ModuleTests
+{
+    private const int ID = 9001;
+
+    /// <summary>
+    /// A module on the dialog bundle, whose screens sit in the Main displayer.
+    /// </summary>
+    private class TestModule : AAlbenorModuleBase
+    {
+        public static TestModule last;
+        public List<object> calls = new List<object>();
+
+        public override int ModuleID
+        {
+            get { return ID; }
+        }
+
+        public override string ModuleName
+        {
+            get { return "Dialog"; }
+        }
+
+        public override void Startup(object param = null)
+        {
+            base.Startup(param);
+            last = this;
+        }
+
+        public override void ProcessCustomCommand(int operation, object param)
+        {
+            calls.Add(operation + ":" + param);
+        }
+
+        protected override void RegistUIs()
+        {
+            RegistUI(new UIRegisttryData(0, "SingleBtnDialog", typeof(TestScreen)));
+            RegistUI(new UIRegisttryData(1, "Loading", typeof(TestScreen)));
+        }
+    }
+
+    private class TestScreen : AAlbenorUIBase
+    {
+        public object started;
+
+        public override string DefaultLayer
+        {
+            get { return "main"; }
+        }
+
+        public override string Displayer
+        {
+            get { return "Main"; }
+        }
+
+        public override void OnStart(object param = null)
+        {
+            started = param;
+        }
+
+        public override void OnOpenBegin()
+        {
+        }
+    }
+
+    private class Listener : IUIEventListener
+    {
+        public List<string> events = new List<string>();
+
+        public void OnUIEnterForground(int moduleId, int uiIndex)
+        {
+            events.Add("front " + moduleId + "/" + uiIndex);
+        }
+
+        public void OnUIEnterbackground(int moduleId, int uiIndex)
+        {
+            events.Add("back " + moduleId + "/" + uiIndex);
+        }
+    }
+
+    private static AlbenorModuleManager Manager()
+    {
+        Host.Start();
+        AlbenorModuleFactory.GetInstance().RegistModule(new ModuleRegistry(ID, typeof(TestModule)));
+        return AlbenorModuleManager.GetInstance();
+    }
+
+    private static TestScreen Screen(int index)
+    {
+        return (TestScreen)TestModule.last.GetOpennedUi(index);
+    }
+
+    [Fact]
+    public void CommandsWaitForTheBundleAndScreensOpenIntoTheirLayerUntilTheLastOneUnloadsTheModule()
+    {
+        AlbenorModuleManager manager = Manager();
+        Listener listener = new Listener();
+        manager.AddUIEventListener(ID, listener);
+        TestModule module = TestModule.last;
+        List<string> moduleEvents = new List<string>();
+        module.OnUIDidUIOpened += (m, ui) => moduleEvents.Add("opened " + ui.UIIndex);
+        module.OnUIDidUIClosed += (m, index) => moduleEvents.Add("closed " + index);
+        manager.OpenUI(ID, 0, "p");
+        manager.CallModule(ID, 7, "x");
+        Assert.False(manager.IsOpen(ID, 0));
+        Assert.Empty(module.calls);
+
+        Host.RunUntil(() => manager.IsOpen(ID, 0));
+        Assert.Equal(new object[] { "7:x" }, module.calls);
+        Assert.Equal("p", Screen(0).started);
+        manager.OpenUI(ID, 1);
+        Host.Frames(1);
+        UI2DLayer main = AlbenorGUIManager.GetInstance().GetDisplayer("Main").GetLayer("main");
+        Assert.Same(main.transform, Screen(0).transform.parent);
+        Assert.Equal(2, main.GetLayerUICount());
+        Assert.Equal(main.Depth, Screen(0).Depth);
+        Assert.Equal(main.Depth + 10, Screen(1).Depth);
+
+        TestScreen second = Screen(1);
+        manager.SwitchUI(ID, 1);
+        Assert.False(manager.IsOpen(ID, 1));
+        Assert.False(second.gameObject.activeSelf);
+        Assert.Equal("close", second.transform.parent.name);
+        Assert.Same(module, manager.GetModule(ID));
+
+        TestScreen first = Screen(0);
+        manager.CloseUI(ID, 0);
+        Host.Frames(1);
+        Assert.Equal(new string[] { "front 9001/0", "front 9001/1", "back 9001/1", "back 9001/0" }, listener.events.ToArray());
+        Assert.Equal(new string[] { "opened 0", "opened 1", "closed 1", "closed 0" }, moduleEvents.ToArray());
+        Assert.True(first == null && second == null);
+        Assert.NotSame(module, manager.GetModule(ID));
+        manager.UnloadModule(ID);
+    }
+
+    [Fact]
+    public void TheGUIManagerHidesAndClosesWholeLayers()
+    {
+        AlbenorModuleManager manager = Manager();
+        manager.OpenUI(ID, 0);
+        manager.OpenUI(ID, 1);
+        Host.RunUntil(() => manager.IsOpen(ID, 1));
+        AlbenorGUIManager gui = AlbenorGUIManager.GetInstance();
+        GameObject screen = Screen(0).gameObject;
+
+        gui.HideUIWhenDialog(true);
+        Assert.False(screen.activeInHierarchy);
+        Assert.False(gui.GetDisplayer("Main").GetLayer("joyStick").gameObject.activeSelf);
+        gui.HideUIWhenDialog(false);
+        gui.OnScriptBegin();
+        Assert.False(screen.activeInHierarchy);
+        Assert.False(gui.GetDisplayer("Dialog").gameObject.activeSelf);
+        gui.OnScriptEnd();
+        Assert.True(screen.activeInHierarchy);
+
+        gui.CloseUIWhenBackToMainMenu(ID);
+        Assert.True(manager.IsOpen(ID, 0) && manager.IsOpen(ID, 1));
+        gui.CloseUIWhenEnterInstance();
+        Assert.False(manager.IsOpen(ID, 0) || manager.IsOpen(ID, 1));
+    }
+
+    [Fact]
+    public void AnUnregisteredModuleOpensNothing()
+    {
+        AlbenorModuleManager manager = Manager();
+        manager.OpenUI(9999, 0);
+        manager.CallModule(9999, 1, null);
+        Assert.Null(manager.GetModule(9999));
+        Assert.False(manager.IsOpen(9999, 0));
+    }
+}
