@@ -97,6 +97,8 @@ public class ModuleTests
     public void CommandsWaitForTheBundleAndScreensOpenIntoTheirLayerUntilTheLastOneUnloadsTheModule()
     {
         AlbenorModuleManager manager = Manager();
+        // Fresh resources, so that the bundle is not loaded yet.
+        AlbenorResourceManager.GetInstance().Startup();
         Listener listener = new Listener();
         manager.AddUIEventListener(ID, listener);
         TestModule module = TestModule.last;

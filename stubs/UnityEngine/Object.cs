@@ -39,7 +39,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object obj = other as Object;
-            if (other != null && obj == null)
+            if (other != null && ReferenceEquals(obj, null))
             {
                 return false;
             }
