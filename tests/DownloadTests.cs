@@ -94,7 +94,9 @@ public class DownloadTests
 
             Assert.True(result.Result);
             Assert.Equal(1f, result.Progress);
-            Assert.Equal(new string[] { files[0].UniqueFullName, files[1].UniqueFullName }, server.requested.ToArray());
+            // Both run at once, so either may reach the server first.
+            server.requested.Sort();
+            Assert.Equal(new SortedSet<string> { files[0].UniqueFullName, files[1].UniqueFullName }, server.requested);
             Assert.True(Caching.IsVersionCached(files[1].UniqueFullName, Hash128.Parse(files[1].Hash)));
 
             IAsyncResult<bool> missing = downloader.Download(new List<BundleDescription> { new BundleDescription("ui/none") });
