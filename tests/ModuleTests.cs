@@ -152,6 +152,9 @@ public class ModuleTests
         Assert.False(screen.activeInHierarchy);
         Assert.False(gui.GetDisplayer("Main").GetLayer("joyStick").gameObject.activeSelf);
         gui.HideUIWhenDialog(false);
+        gui.HideUIWhenEnterInstance(true);
+        Assert.False(screen.activeInHierarchy);
+        gui.HideUIWhenEnterInstance(false);
         gui.OnScriptBegin();
         Assert.False(screen.activeInHierarchy);
         Assert.False(gui.GetDisplayer("Dialog").gameObject.activeSelf);
@@ -162,6 +165,26 @@ public class ModuleTests
         Assert.True(manager.IsOpen(ID, 0) && manager.IsOpen(ID, 1));
         gui.CloseUIWhenEnterInstance();
         Assert.False(manager.IsOpen(ID, 0) || manager.IsOpen(ID, 1));
+    }
+
+    [Fact]
+    public void AMoveAnimatorMovesTheScreenAndReportsItsEnd()
+    {
+        AlbenorModuleManager manager = Manager();
+        manager.OpenUI(ID, 0);
+        Host.RunUntil(() => manager.IsOpen(ID, 0));
+        TestScreen screen = Screen(0);
+        MoveUIAnimator move = new MoveUIAnimator();
+        move.Setup(screen.gameObject, new Vector3(0, -100, 0), Vector3.zero, 0.3f);
+        int ended = 0;
+        move.OnAnimComplete += () => ended++;
+        move.Play(screen);
+        Host.Frames(1);
+        Assert.InRange(screen.transform.localPosition.y, -99f, -1f);
+        Host.Frames(3);
+        Assert.Equal(Vector3.zero, screen.transform.localPosition);
+        Assert.Equal(1, ended);
+        manager.CloseUI(ID, 0);
     }
 
     [Fact]
