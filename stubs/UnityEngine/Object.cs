@@ -216,7 +216,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo field)
         {
-            if (field.IsStatic || field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
+            if (field.IsStatic || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }
