@@ -21,6 +21,7 @@ public class AlbenorEntry : MonoBehaviour
         BuildGUIRoot();
         AlbenorModuleFactory.GetInstance().RegistModule(new ModuleRegistry(AlbenorModuleCommon.BUILDIN_MODULE_DIALOG, typeof(AlbenorDialogModule)));
         AlertManager.GetInstance().Startup();
+        GameLangManager.GetInstance().Startup();
     }
 
     /// <summary>

@@ -28,8 +28,8 @@ public class GameLangManager
     #region 多语言
 
     /// <summary>
-    /// Defaults to TC. The setter raises languageChangeEvt only on an actual change; assigning the
-    /// current language is silent.
+    /// Defaults to TC. On an actual change the setter loads that language's table, and
+    /// languageChangeEvt is raised once it has loaded; assigning the current language is silent.
     /// </summary>
     private GameLanguage _localLang = GameLanguage.TC;
 
@@ -42,7 +42,7 @@ public class GameLangManager
             if (preValue != value)
             {
                 _localLang = value;
-                DispatchEvent(value);
+                LoadLang();
             }
         }
     }
@@ -53,6 +53,7 @@ public class GameLangManager
 
     public void Startup()
     {
+        AlbenorClientDataManager.GetInstance().OnAllDataLoaded += OnLangDataLoaded;
         LoadLang();
     }
 
@@ -61,8 +62,7 @@ public class GameLangManager
     }
 
     /// <summary>
-    /// Registers the UI text for the current language, e.g. TC gives "TCUI.xml". Changing the
-    /// language later does not register a new file here.
+    /// Registers the UI text for the current language, e.g. TC gives "TCUI.xml".
     /// </summary>
     void LoadLang()
     {

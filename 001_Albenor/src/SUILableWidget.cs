@@ -35,6 +35,10 @@ public class SUILableWidget : LableWidget
         }
         set
         {
+            if (mTextKey == null)
+            {
+                GameLangManager.GetInstance().languageChangeEvt += HandlelanguageChangeEvt;
+            }
             mTextKey = value;
             lable.text = GameLangManager.GetInstance().GetString(value);
         }
@@ -55,6 +59,7 @@ public class SUILableWidget : LableWidget
     public override void Release()
     {
         // Only the key is dropped; the label keeps its current text.
+        GameLangManager.GetInstance().languageChangeEvt -= HandlelanguageChangeEvt;
         mTextKey = null;
     }
 }
