@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class AlbenorLuaGUI : AAlbenorUIBase
 {
+	private AlbenorLuaInterface mLuaInterface;
 
 	public override void OnStart (object param = null)
 	{
@@ -31,6 +32,9 @@ public class AlbenorLuaGUI : AAlbenorUIBase
 		// on a name without it, and Remove throws.
 		var obj = base.LoadObject(this.name.Remove(this.name.IndexOf("(Clone)"),"(Clone)".Length) + "Script");
 		var script = base.LoadObject(this.name.Remove(this.name.IndexOf("(Clone)"),"(Clone)".Length) + "Script") as TextAsset;
+		mLuaInterface = new AlbenorLuaInterface();
+		mLuaInterface.Init();
+		mLuaInterface.DoString(script.text);
 		
 		// setModule is called after the script asset has been looked up.
 		CallLuaFunction("setModule", this._module);
@@ -64,8 +68,7 @@ public class AlbenorLuaGUI : AAlbenorUIBase
 
 	public object[] CallLuaFunctionInternal(string methodName, params object[] param)
 	{
-		// Always returns null, so the typed helpers below throw when indexing the result.
-		return null;
+		return mLuaInterface.CallLuaFunctionInternal(methodName, param);
 	}
 
 	protected int CallLuaFunc_int(string funcName, params object[] param)

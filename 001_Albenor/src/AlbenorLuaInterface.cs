@@ -1,25 +1,37 @@
 using UnityEngine;
+using MoonSharp.Interpreter;
+using MoonSharp.Interpreter.Interop;
 
 public class AlbenorLuaInterface
 {
+	private Script mScript;
+
 	public AlbenorLuaInterface()
 	{
 	}
 	
 	public void Init()
 	{
+		// Modules, screens and parameters handed to Lua are wrapped whatever their type.
+		UserData.RegistrationPolicy = InteropRegistrationPolicy.Automatic;
+		mScript = new Script();
+		// Lua modules build their screens' registrations with UIRegisttryData.__new(...).
+		SetLuaVar("UIRegisttryData", UserData.CreateStatic(typeof(UIRegisttryData)));
 	}
 
 	public void DoString(string luaStr)
 	{
+		mScript.DoString(luaStr);
 	}
 	
 	public void Release()
 	{
+		mScript = null;
 	}
 
 	public void SetLuaVar(string name, object var)
 	{
+		mScript.Globals[name] = var;
 	}
 	
 	public void CallLuaFunction(string methodName, params object[] param)
@@ -29,17 +41,27 @@ public class AlbenorLuaInterface
 
 	public object[] CallLuaFunctionInternal(string methodName, params object[] param)
 	{
-		return null;
+		DynValue result = mScript.Call(mScript.Globals.Get(methodName), param);
+		if (result.Type != DataType.Tuple)
+		{
+			return new object[] { result.ToObject() };
+		}
+		object[] values = new object[result.Tuple.Length];
+		for (int i = 0; i < values.Length; i++)
+		{
+			values[i] = result.Tuple[i].ToObject();
+		}
+		return values;
 	}
 
 	
 	public int CallLuaFunc_int(string funcName, params object[] param)
 	{
-		// The Lua function is called twice here, once for this log line and once for the parse.
-		Debug.Log(CallLuaFunctionInternal(funcName, param)[0].GetType());
+		object[] result = CallLuaFunctionInternal(funcName, param);
+		Debug.Log(result[0].GetType());
 		// Parses the text form, so integer results that Lua returns as other numeric types still
 		// convert.
-		return int.Parse(CallLuaFunctionInternal(funcName, param)[0].ToString());
+		return int.Parse(result[0].ToString());
 	}
 	
 	public float CallLuaFunc_float(string funcName, params object[] param)

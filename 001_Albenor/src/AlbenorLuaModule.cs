@@ -67,10 +67,9 @@ public class AlbenorLuaModule : AAlbenorModuleBase
 
 	public override void Terminate (object param)
 	{
-		// The Lua interface is released before base.Terminate, so ModuleID, which base.Terminate
-		// reads first, can no longer reach Lua.
-		ReleaseLua();
+		// Released after base.Terminate, which reads ModuleID through Lua.
 		base.Terminate(param);
+		ReleaseLua();
 	}
 	
 	public void LuaTest()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Albenor;
+using Albenor.Commons.Bundles;
 using UnityEngine;
 //动态模块加载
 public class AlbenorModuleFactory
@@ -53,10 +54,20 @@ public class AlbenorModuleFactory
             //load lua module
             if (mLuaModuleAssetMap.ContainsKey(moduleId))
             {
+                // A module whose script is still loading is not loaded again.
+                if (mLoadingLuaModule.ContainsKey(moduleId))
+                {
+                    return;
+                }
                 // Each call builds a new Lua module; nothing is cached per ID.
                 var newLuaModule = new AlbenorLuaModule();
-                newLuaModule.SetLua(mLuaModuleAssetMap[moduleId]);
-                InvokeModuleReadyEvent(newLuaModule);
+                mLoadingLuaModule.Add(moduleId, newLuaModule);
+                BundleResources.GetResources().LoadAssetAsync<TextAsset>(mLuaModuleAssetMap[moduleId]).OnCallback((r) =>
+                {
+                    mLoadingLuaModule.Remove(moduleId);
+                    newLuaModule.SetLua(r.Result.text);
+                    InvokeModuleReadyEvent(newLuaModule);
+                });
             }
             else
             {
@@ -81,6 +92,11 @@ public class AlbenorModuleFactory
         if (!_moduleTypeMap.ContainsKey(regist.ModuleID))
         {
             _moduleTypeMap.Add(regist.ModuleID, regist);
+            // A Lua module's script is the main asset of its bundle "Lua/<module ID>".
+            if (regist.IsLua)
+            {
+                mLuaModuleAssetMap.Add(regist.ModuleID, "Lua/" + regist.ModuleID);
+            }
         }
     }
 
