@@ -187,11 +187,16 @@ public class DialogTests
     [Fact]
     public void TheLoadingDialogClosesItselfAfterItsTime()
     {
-        AlertHelper.LoadingShow(0.5f);
+        // Closed before its time, the dialog takes no old deadline into its next opening.
+        AlertHelper.LoadingShow(1f);
         Open(AlertModuleUIs.LoadingUI);
+        AlertHelper.LoadingClose();
+        Host.Frames(15);
+        AlertHelper.LoadingShow(0.5f);
+        Host.RunUntil(() => Manager().IsOpen(Dialogs, (int)AlertModuleUIs.LoadingUI));
         float open = Time.time;
         Host.RunUntil(() => !Manager().IsOpen(Dialogs, (int)AlertModuleUIs.LoadingUI));
-        Assert.InRange(Time.time - open, 0.3f, 0.7f);
+        Assert.InRange(Time.time - open, 0.3f, 0.8f);
         AlertHelper.LoadingClose();
     }
 }

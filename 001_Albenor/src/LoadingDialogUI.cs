@@ -43,6 +43,8 @@ public class LoadingDialogUI : ADialogUIBase
         {
             mAlertData = null;
         }
+        // A dialog closed before its time must not take its old deadline into its next opening.
+        mAutoCloseTime = 0;
     }
 
     public override void OnPostWidgetAssemble(WidgetBase widget)
