@@ -24,7 +24,7 @@ public class AlbenorLODGroup : LODObject
     // lod淡入淡出
     private float mGroupAlpha = 1.0f;
     private float mGroupTargetAlpha;
-    private State mGroupState;
+    private State mGroupState = State.InView;
 
 
 	protected override void InitInternal()

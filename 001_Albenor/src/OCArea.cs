@@ -3,7 +3,6 @@ using Albenor.Commons.Bundles;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using NSpeex;
 
 public class OCArea : MonoBehaviour
 {

@@ -40,6 +40,26 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Whether the point is inside the box or on its sides.
+        /// </summary>
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y
+                && point.z >= lo.z && point.z <= hi.z;
+        }
+
+        /// <summary>
+        /// Whether the two boxes overlap or touch.
+        /// </summary>
+        public bool Intersects(Bounds bounds)
+        {
+            return min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y
+                && max.y >= bounds.min.y && min.z <= bounds.max.z && max.z >= bounds.min.z;
+        }
+
+        /// <summary>
         /// Grows the box to hold the point.
         /// </summary>
         public void Encapsulate(Vector3 point)

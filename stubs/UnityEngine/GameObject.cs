@@ -24,6 +24,7 @@ namespace UnityEngine
 
         public int layer;
         public string tag = "Untagged";
+        public bool isStatic;
 
         public GameObject() : this("New Game Object")
         {

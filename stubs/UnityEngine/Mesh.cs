@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Mesh, Texture and Shader: assets that keep their names; nothing
+// Stand-in for the Unity engine's Mesh, Texture, Texture2D, Shader and AnimationClip: assets that keep their names; nothing
 // is drawn.
 using System.Collections.Generic;
 
@@ -9,6 +9,14 @@ namespace UnityEngine
     }
 
     public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
+    public class AnimationClip : Object
     {
     }
 

@@ -1,10 +1,30 @@
 // Stand-in for the Unity engine's renderers and materials: nothing is drawn; they keep their values.
+// A material has one property, its main colour "_Color"; a renderer's bounds are those of a unit
+// cube under its object's transform.
 namespace UnityEngine
 {
     public class Material : Object
     {
         public Color color = new Color(1f, 1f, 1f, 1f);
         public Shader shader;
+
+        public bool HasProperty(string propertyName)
+        {
+            return propertyName == "_Color";
+        }
+
+        public Color GetColor(string propertyName)
+        {
+            return HasProperty(propertyName) ? color : new Color(0f, 0f, 0f, 0f);
+        }
+
+        public void SetColor(string propertyName, Color value)
+        {
+            if (HasProperty(propertyName))
+            {
+                color = value;
+            }
+        }
     }
 
     public class Renderer : Component
@@ -13,6 +33,15 @@ namespace UnityEngine
         private Material _material;
 
         public bool enabled = true;
+        public bool castShadows = true;
+        public bool receiveShadows = true;
+        public int lightmapIndex = -1;
+        public Vector4 lightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
+
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, transform.lossyScale); }
+        }
 
         public Material sharedMaterial
         {

@@ -1,0 +1,6 @@
+/// <summary>
+/// The base of the client data tables (forms).
+/// </summary>
+public abstract class AAlbenorDataForm
+{
+}

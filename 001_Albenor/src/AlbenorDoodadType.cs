@@ -1,0 +1,5 @@
+public enum AlbenorDoodadType
+{
+    Normal,
+    Control
+}

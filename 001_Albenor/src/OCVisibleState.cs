@@ -1,0 +1,5 @@
+public enum OCVisibleState
+{
+    Visible,
+    Invisible
+}
