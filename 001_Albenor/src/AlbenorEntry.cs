@@ -24,15 +24,20 @@ public class AlbenorEntry : MonoBehaviour
     }
 
     /// <summary>
-    /// The AlbenorGUIManager object with its UIRoot and its displayers, each with its layers from
-    /// the bottom up and its close layer; the manager wakes, and sets up its displayers, once they
-    /// are all there.
+    /// The AlbenorGUIManager object with its UIRoot and panel, its UI camera and its displayers, each
+    /// with its layers from the bottom up and its close layer; the manager wakes, and sets up its
+    /// displayers, once they are all there.
     /// </summary>
     void BuildGUIRoot()
     {
         GameObject root = new GameObject("AlbenorGUIManager");
         root.SetActive(false);
         root.AddComponent<UIRoot>();
+        root.AddComponent<UIPanel>();
+        GameObject uiCamera = new GameObject("Camera");
+        uiCamera.transform.parent = root.transform;
+        uiCamera.AddComponent<Camera>().orthographic = true;
+        uiCamera.AddComponent<UICamera>();
         AlbenorGUIManager manager = root.AddComponent<AlbenorGUIManager>();
         manager.displayerList.Add(AddDisplayer(root, "Main", 0, "under_main", "joyStick", "main", "upon_main", "Tip"));
         manager.displayerList.Add(AddDisplayer(root, "Dialog", 10000, "main"));

@@ -140,9 +140,7 @@ public class AlbenorJoystick : MonoBehaviour {
             inputPos = Vector3.zero;
         }
 
-        // The return value is discarded, so screen coordinates are returned unchanged.
-        UICamera.currentCamera.ScreenToWorldPoint(inputPos);
-        return inputPos;
+        return UICamera.currentCamera.ScreenToWorldPoint(inputPos);
     }
 
     public void UpdateZoom() {

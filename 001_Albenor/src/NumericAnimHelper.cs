@@ -65,7 +65,7 @@ public class NumericAnimHelper
             if(frameCount == intervalFrame)
             { 
                 frameCount = 0;
-                int num = (int)Mathf.Lerp(startNum,endNum,(1 - timer.LeftTime)/totalTime);
+                int num = (int)Mathf.Lerp(startNum,endNum,(totalTime - timer.LeftTime)/totalTime);
                 UpdateNum(num);
             }
         }

@@ -8,6 +8,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        public Vector3 size = Vector3.one;
     }
 
     public class CapsuleCollider : Collider

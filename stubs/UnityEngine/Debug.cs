@@ -1,10 +1,28 @@
-// Stand-in for the Unity engine's Debug: log lines go to the console.
+// Stand-in for the Unity engine's Debug and its Logger: log lines go to the console.
 using System;
 
 namespace UnityEngine
 {
+    public class Logger
+    {
+        public void Log(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+
     public static class Debug
     {
+        private static readonly Logger _logger = new Logger();
+
+        /// <summary>
+        /// The default logger, which logs as Debug.Log does.
+        /// </summary>
+        public static Logger logger
+        {
+            get { return _logger; }
+        }
+
         public static void Log(object message)
         {
             Console.WriteLine(message);

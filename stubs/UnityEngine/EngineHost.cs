@@ -66,6 +66,23 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The left mouse button is held (or not) at a screen point, as Input reports it from now on.
+        /// </summary>
+        public static void SetMouse(bool pressed, Vector3 screenPoint)
+        {
+            Input.mouseDown = pressed;
+            Input.mouse = screenPoint;
+        }
+
+        /// <summary>
+        /// The fingers on the screen, as Input reports them from now on; none lifts them all.
+        /// </summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.touchList = touches;
+        }
+
+        /// <summary>
         /// The application is paused (true) or resumed (false): the running scripts get
         /// OnApplicationPause with that state.
         /// </summary>

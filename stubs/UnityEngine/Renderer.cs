@@ -1,10 +1,31 @@
 // Stand-in for the Unity engine's renderers and materials: nothing is drawn; they keep their values.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Material : Object
     {
         public Color color = new Color(1f, 1f, 1f, 1f);
         public Shader shader;
+
+        private Dictionary<string, float> _floats = new Dictionary<string, float>();
+
+        public float GetFloat(string name)
+        {
+            float value;
+            return _floats.TryGetValue(name, out value) ? value : 0f;
+        }
+
+        /// <summary>
+        /// A copy made by Instantiate shares the table of values with its original, so each change
+        /// makes a table of its own.
+        /// </summary>
+        public void SetFloat(string name, float value)
+        {
+            Dictionary<string, float> floats = new Dictionary<string, float>(_floats);
+            floats[name] = value;
+            _floats = floats;
+        }
     }
 
     public class Renderer : Component

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The view of one item of an SUIFactoryContainer.
+/// </summary>
+public abstract class ASUIItemBase : MonoBehaviour
+{
+}
