@@ -88,15 +88,20 @@ public class UIHelperTests
         Assert.Equal("", sprite.spriteName);
     }
 
-    [Fact]
-    public void TheScaleAnimatorPopsADialogAndReportsItsEnd()
+    private static AAlbenorUIBase OpenDialog()
     {
         Host.Start();
         AlertHelper.openAlert("", "Body", "OK", null);
         AlbenorModuleManager manager = AlbenorModuleManager.GetInstance();
         Host.RunUntil(() => manager.IsOpen(1000, (int)AlertModuleUIs.SingleBtnUI));
-        AAlbenorUIBase dialog = manager.GetModule(1000).GetOpennedUi((int)AlertModuleUIs.SingleBtnUI);
         Host.Frames(5);
+        return manager.GetModule(1000).GetOpennedUi((int)AlertModuleUIs.SingleBtnUI);
+    }
+
+    [Fact]
+    public void TheScaleAnimatorPopsADialogAndReportsItsEnd()
+    {
+        AAlbenorUIBase dialog = OpenDialog();
         UIAnimatorBase animator = UIAnimatorFactory.CreateAnimator(UIAnimatorType.ScaleToOne);
         int completed = 0;
         animator.OnAnimComplete += () => completed++;
@@ -113,6 +118,18 @@ public class UIHelperTests
         Assert.Equal(1.1f, scales.Max(), 3);
         Assert.Equal(1f, scales[scales.Count - 1]);
         Assert.Null(dialog.GetComponent<UIAnimEventHandler>());
+        dialog.transform.Find("positive").gameObject.SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void AScreenHidesThePartsItsHideDataLists()
+    {
+        AAlbenorUIBase dialog = OpenDialog();
+        GameObject title = dialog.transform.Find("title").gameObject;
+        dialog.gameObject.AddComponent<HideUIData>().hideDataList = new GameObject[] { title, null };
+        dialog.HideUIPart();
+        Assert.False(title.activeSelf);
+        Assert.True(dialog.transform.Find("content").gameObject.activeSelf);
         dialog.transform.Find("positive").gameObject.SendMessage("OnClick");
     }
 
@@ -269,5 +286,158 @@ public class UIHelperTests
         Assert.Equal("b:2", picked);
         Assert.False(popup.backGround.gameObject.activeSelf);
         Assert.Null(go.transform.Find("2"));
+    }
+
+    [Fact]
+    public void TheJoystickTurnsADragWithinItsRadiusIntoAxesAndTwoMovingFingersIntoZoom()
+    {
+        Screen.SetResolution(1920, 1080, true);
+        try
+        {
+            GameObject stick = Child(AlbenorGUIManager.GetInstance().GetDisplayer("Main").GetLayer("joyStick").transform, "stick", typeof(BoxCollider), typeof(AlbenorJoystick));
+            AlbenorJoystick joystick = stick.GetComponent<AlbenorJoystick>();
+            joystick.stickRoot = stick;
+            joystick.stickBase = Child(stick.transform, "base", typeof(UISprite)).GetComponent<UISprite>();
+            joystick.joystick = Child(stick.transform, "knob", typeof(UISprite)).GetComponent<UISprite>();
+            joystick.radius = 100f;
+            Host.Frames(1);
+            EngineHost.SetMouse(true, new Vector3(960f, 540f, 0f));
+            stick.SendMessage("OnPress", true);
+            // 75 pixels of a 1080-pixel screen are 50 units of the 720-unit UI.
+            EngineHost.SetMouse(true, new Vector3(1035f, 540f, 0f));
+            stick.SendMessage("OnDrag", new Vector2(75f, 0f));
+            Assert.Equal(0.5f, joystick.mAxisH, 3);
+            Assert.Equal(50f, joystick.joystick.transform.localPosition.x, 3);
+            EngineHost.SetMouse(true, new Vector3(960f, 0f, 0f));
+            stick.SendMessage("OnDrag", new Vector2(-75f, -540f));
+            Assert.Equal(0f, joystick.mAxisH, 3);
+            Assert.Equal(-1f, joystick.mAxisV, 3);
+            EngineHost.SetMouse(false, Vector3.zero);
+            stick.SendMessage("OnPress", false);
+            Assert.Equal(0f, joystick.mAxisV);
+            Assert.Equal(Vector3.zero, joystick.joystick.transform.localPosition);
+
+            EngineHost.SetTouches(Finger(100f, -5f), Finger(300f, 5f));
+            Host.Frames(1);
+            Assert.Equal(-2f, joystick.mZoom, 3);
+            EngineHost.SetTouches(Finger(150f, 5f), Finger(250f, -5f));
+            Host.Frames(1);
+            Assert.Equal(2f, joystick.mZoom, 3);
+            EngineHost.SetTouches();
+            Host.Frames(1);
+            Assert.Equal(0f, joystick.mZoom);
+
+            AlbenorJoystickButton button = Child(stick.transform, "jump", typeof(AlbenorJoystickButton)).GetComponent<AlbenorJoystickButton>();
+            button.SendMessage("OnPress", true);
+            button.SendMessage("OnDrag", new Vector2(3f, 4f));
+            Assert.True(button.ButtonValue);
+            Assert.Equal(new Vector2(3f, 4f), button.ButtonTouch);
+        }
+        finally
+        {
+            EngineHost.SetMouse(false, Vector3.zero);
+            EngineHost.SetTouches();
+            Screen.SetResolution(1280, 720, true);
+        }
+    }
+
+    private static Touch Finger(float x, float dx)
+    {
+        Touch touch = new Touch();
+        touch.position = new Vector2(x, 100f);
+        touch.deltaPosition = new Vector2(dx, 0f);
+        touch.phase = TouchPhase.Moved;
+        return touch;
+    }
+
+    [Fact]
+    public void TheResolutionQualityKeepsTheAspectAndMatchesTheShortSide()
+    {
+        try
+        {
+            ResolutionHelper.SetResolutionQuality(0);
+            Assert.Equal(853, Screen.width);
+            Assert.Equal(480, Screen.height);
+            Assert.Equal(853f, ResolutionHelper.Width);
+        }
+        finally
+        {
+            Screen.SetResolution(1280, 720, true);
+        }
+    }
+
+    [Fact]
+    public void ABackgroundCoversAWideScreenAndAWidgetIsPinnedToACorner()
+    {
+        Screen.SetResolution(2880, 1440, true);
+        try
+        {
+            UISprite background = Child(null, "bg", typeof(UISprite), typeof(NGUIBgSpriteFixer)).GetComponent<UISprite>();
+            NGUIRootAnchorHelper pin = Child(null, "pin", typeof(UIWidget), typeof(NGUIRootAnchorHelper)).GetComponent<NGUIRootAnchorHelper>();
+            pin.type = NGUIRootAnchorHelper.AnchorType.BR;
+            pin.offsetX = 10;
+            pin.offsetY = 20;
+            pin.GetComponent<UIWidget>().SetDimensions(100, 50);
+            Host.Frames(1);
+            // The screen is 1440x720 UI units; the 1280x720 art grows to its width, plus 2.
+            Assert.Equal(1442, background.width);
+            Assert.Equal(812, background.height);
+            UIWidget widget = pin.GetComponent<UIWidget>();
+            Assert.Equal(100, widget.width);
+            Assert.Equal(50, widget.height);
+            Assert.Equal(new Vector3(720f - 10f - 50f, -360f + 20f + 25f, 0f), widget.transform.localPosition);
+        }
+        finally
+        {
+            Screen.SetResolution(1280, 720, true);
+        }
+    }
+
+    [Fact]
+    public void TheProgressBarShowsItsPercentageAndIgnoresValuesOutOfRange()
+    {
+        DefaultProgressBar bar = Child(null, "loading", typeof(DefaultProgressBar)).GetComponent<DefaultProgressBar>();
+        bar.Slider = Child(bar.transform, "slider", typeof(UISlider)).GetComponent<UISlider>();
+        bar.LabelProgress = Child(bar.transform, "percent", typeof(UILabel)).GetComponent<UILabel>();
+        IProgressBar progress = bar;
+        progress.UpdateProgress(0.456f);
+        progress.UpdateProgress(1.5f);
+        Assert.Equal(0.456f, bar.Slider.value);
+        Assert.Equal("46%", bar.LabelProgress.text);
+        progress.ShowProgress = false;
+        Assert.False(bar.Slider.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ColoursComeFromTheirTablesAndGreyingTintsAWidget()
+    {
+        Assert.Equal("[80ff95]", ColorUtils.GetColorStr(ColorUtils.ITEM_NAME_GREEN));
+        Assert.Equal("F6C436", ColorUtils.GetColorStr(99));
+        Assert.Equal(ColorUtils.GetColor(0xff, 0xd1, 0x3a), ColorUtils.GetColor(ColorUtils.SKILL_DAMAGE));
+        Assert.Equal(Color.white, ColorUtils.GetColor(ColorUtils.OUTLINE));
+        UISprite sprite = Child(null, "grey", typeof(UISprite)).GetComponent<UISprite>();
+        ColorUtils.GraySprite(sprite, true);
+        Assert.NotEqual(Color.white, sprite.color);
+        ColorUtils.GraySprite(sprite, false);
+        Assert.Equal(Color.white, sprite.color);
+    }
+
+    [Fact]
+    public void ALaserStretchesToItsDistanceAndItsCutoffReachesOnlyItsOwnMaterial()
+    {
+        GameObject laser = Child(null, "laser", typeof(ParticleSystem), typeof(ParticleSystemRenderer), typeof(AdjustScaleElementObj));
+        ParticleSystemRenderer renderer = laser.GetComponent<ParticleSystemRenderer>();
+        renderer.lengthScale = -2f;
+        AdjustScaleElementObj element = laser.GetComponent<AdjustScaleElementObj>();
+        element.isPositivePos = false;
+        element.ResetScaleLength(5f);
+        Assert.Equal(-5f, renderer.lengthScale);
+        Assert.Equal(new Vector3(0f, 0f, -5f), laser.transform.localPosition);
+
+        renderer.sharedMaterial = new Material();
+        laser.AddComponent<DiffuseAlphaDSAnimShaderHelper>().cutOff = 0.3f;
+        Host.Frames(1);
+        Assert.Equal(0.3f, renderer.material.GetFloat("_Cutoff"));
+        Assert.Equal(0f, renderer.sharedMaterial.GetFloat("_Cutoff"));
     }
 }
