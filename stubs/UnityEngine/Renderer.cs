@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's renderers and materials: nothing is drawn; they keep their values.
-// A material has one property, its main colour "_Color"; a renderer's bounds are those of a unit
-// cube under its object's transform.
+// A material has one colour property, its main colour "_Color", and keeps the floats set on it; a
+// renderer's bounds are those of a unit cube under its object's transform.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Material : Object
@@ -24,6 +26,25 @@ namespace UnityEngine
             {
                 color = value;
             }
+        }
+
+        private Dictionary<string, float> _floats = new Dictionary<string, float>();
+
+        public float GetFloat(string name)
+        {
+            float value;
+            return _floats.TryGetValue(name, out value) ? value : 0f;
+        }
+
+        /// <summary>
+        /// A copy made by Instantiate shares the table of values with its original, so each change
+        /// makes a table of its own.
+        /// </summary>
+        public void SetFloat(string name, float value)
+        {
+            Dictionary<string, float> floats = new Dictionary<string, float>(_floats);
+            floats[name] = value;
+            _floats = floats;
         }
     }
 
