@@ -84,7 +84,7 @@ namespace UnityEngine
             {
                 if (_material == null)
                 {
-                    _material = _sharedMaterial != null ? Object.Instantiate(_sharedMaterial) : new Material();
+                    _material = _sharedMaterial != null ? (Material)Object.Instantiate(_sharedMaterial) : new Material();
                 }
                 return _material;
             }

@@ -51,11 +51,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return _parent == null ? this : _parent.root; }
-        }
-
         public int childCount
         {
             get { return _children.Count; }
@@ -64,11 +59,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return _children[index];
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         /// <summary>
@@ -179,26 +169,9 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -248,11 +221,6 @@ namespace UnityEngine
             {
                 rotation = turn * rotation;
             }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position = position + rotation * translation;
         }
 
         #endregion
