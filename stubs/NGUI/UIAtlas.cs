@@ -25,12 +25,6 @@ public class UIAtlas : MonoBehaviour
         set { material = value; }
     }
 
-    public List<UISpriteData> spriteList
-    {
-        get { return mSprites; }
-        set { mSprites = value; }
-    }
-
     public UISpriteData GetSprite(string name)
     {
         foreach (UISpriteData sprite in mSprites)

@@ -24,11 +24,6 @@ namespace UnityEngine
             set { _extents = value * 0.5f; }
         }
 
-        public Vector3 extents
-        {
-            get { return _extents; }
-        }
-
         public Vector3 min
         {
             get { return _center - _extents; }
