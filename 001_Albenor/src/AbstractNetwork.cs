@@ -60,23 +60,6 @@ public abstract class AbstractNetwork : IHFUpdateListener
         _messageListeners[commandId] = listeners + listener;
     }
 
-    public void RemoveMessageListener(short commandId, NetworkMessageDele listener)
-    {
-        NetworkMessageDele listeners;
-        if (_messageListeners.TryGetValue(commandId, out listeners))
-        {
-            listeners -= listener;
-            if (listeners == null)
-            {
-                _messageListeners.Remove(commandId);
-            }
-            else
-            {
-                _messageListeners[commandId] = listeners;
-            }
-        }
-    }
-
     public virtual void FrameUpdate(float deltaTime)
     {
         bool canProcess = CanProcessCheck();
