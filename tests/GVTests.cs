@@ -58,11 +58,37 @@ public class GVTests : IDisposable
         Assert.False(Engine.IsSpeakerOpen);
         Host.Frames(1);
         Assert.False(_gv.GetbHaveJoin());
-        // The quit reports the room type of the first initVoice, whichever test made it.
-        Assert.Equal(2, _events.Count);
-        Assert.Equal("1,0,1", _events[0]);
-        Assert.StartsWith("1,", _events[1]);
-        Assert.EndsWith(",0", _events[1]);
+        Assert.Equal(new List<string> { "1,0,1", "1,0,0" }, _events);
+    }
+
+    [Fact]
+    public void TheQuitReportsTheTypeOfTheRoomLeft()
+    {
+        Join(1, GV._TEAM);
+        Host.Frames(1);
+        _gv.QuitRoom();
+        Host.Frames(1);
+        Join(1, GV._ANCHOR);
+        Host.Frames(1);
+        _gv.QuitRoom();
+        Host.Frames(1);
+
+        Assert.Equal(new List<string> { "1,0,1", "1,0,0", "1,1,1", "1,1,0" }, _events);
+    }
+
+    [Fact]
+    public void SwitchingRoomsLeavesTheOldRoomForTheNewOne()
+    {
+        _gv.initVoice("app", "key", "player", 0, "nation-9", GV._ANCHOR);
+        Host.Frames(1);
+        _gv.initVoice("app", "key", "player", 1, "anchor-3", GV._ANCHOR);
+        Host.Frames(1);
+
+        Assert.Equal("anchor-3", Engine.RoomName);
+        Assert.Equal(GCloudVoiceRole.ANCHOR, Engine.Role);
+        Assert.Equal(new List<string> { "1,1,1", "1,1,0", "1,1,1" }, _events);
+        _gv.QuitRoom();
+        Assert.Null(Engine.RoomName);
     }
 
     [Fact]
@@ -115,11 +141,13 @@ public class GVTests : IDisposable
         _gv.CloseMicBtn_Click();
         Assert.Equal(opens, Engine.MicOpenCount);
 
-        // Otherwise the click closes the mic and opens it again.
+        // Otherwise the close button closes the mic, and the open button opens it again.
         share.role = 1;
         _gv.CloseMicBtn_Click();
+        Assert.False(Engine.IsMicOpen);
+        Assert.Equal(opens, Engine.MicOpenCount);
+        _gv.OpenMicBtn_Click();
         Assert.True(Engine.IsMicOpen);
-        Assert.Equal(opens + 1, Engine.MicOpenCount);
 
         _gv.CloseSpeak();
         Assert.False(Engine.IsSpeakerOpen);

@@ -417,8 +417,10 @@ public class NetworkTests
             }
             network.SendMessage(message);
             Host.RunUntil(delegate { return events.Contains(NetworkEventType.MissConnection); });
+            Host.Frames(3);
 
             Assert.False(handled);
+            Assert.Equal(1, events.FindAll(delegate(NetworkEventType t) { return t == NetworkEventType.MissConnection; }).Count);
         }
         finally
         {

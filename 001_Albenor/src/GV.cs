@@ -104,6 +104,11 @@ public class GV
             m_voiceengine.Init();
         }
         
+        // The joined room is quit before the new number is stored.
+        if (bHaveJoin)
+        {
+            QuitRoom();
+        }
         mRoomNumber = roomNumber;
         mRoomType = roomType;
         mIsMic = isMic;
@@ -126,7 +131,10 @@ public class GV
                     if (mIsMic != 0)
                     {
                         //打开麦克风
-                        OpenMicBtn_Click();
+                        if (!bIsMicOpen)
+                        {
+                            OpenMicBtn_Click();
+                        }
 
                         //打开扬声器
                         OpenSpeak(true);
@@ -151,14 +159,12 @@ public class GV
                 }
             };
 
-            // This handler captures the roomType argument of the call that registered it, not the
-            // current mRoomType.
             m_voiceengine.OnQuitRoomComplete += delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
             {
                 PrintLog("On Quit Room With" + code);
                 if (OnAnchorJoneEvent != null)
                 {
-                    OnAnchorJoneEvent(1, roomType, 0);
+                    OnAnchorJoneEvent(1, mRoomType, 0);
                 }
                 bHaveJoin = false;
             };
@@ -355,8 +361,6 @@ public class GV
             {
                 {
                     bIsMicOpen = false;
-                    // After a successful close this call re-enters and opens the mic again.
-                    OpenMicBtn_Click();
                 }
             }
         }

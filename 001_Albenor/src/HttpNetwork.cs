@@ -80,6 +80,7 @@ public class HttpNetwork : AbstractNetwork
             UnityEngine.Debug.LogError(hmsg.ErrorInfo);
             _httpRequestList.Remove(hmsg);
         }
+        errorMessageList.Clear();
 
         base.FrameUpdate(deltaTime);
     }
