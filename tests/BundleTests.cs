@@ -43,6 +43,22 @@ public class BundleTests
     }
 
     [Fact]
+    public void ADependencyLoadedFirstUnloadsWithItsDependent()
+    {
+        IResources resources = FreshResources();
+        BundleLoader shaders = (BundleLoader)Wait(resources.LoadAssetBundle("Shaders/1000"));
+        Bundle[] both = Wait(resources.LoadAssetBundle("UI/1000", "Scenes/Main"));
+        BundleLoader dialog = (BundleLoader)Wait(resources.LoadAssetBundle("UI/Dialog"));
+        shaders.Dispose();
+        Array.ForEach(both, b => b.Dispose());
+        dialog.Dispose();
+
+        Assert.Null(dialog.Bundle);
+        Assert.Null(((BundleLoader)both[0]).Bundle);
+        Assert.Null(shaders.Bundle);
+    }
+
+    [Fact]
     public void AssetsLoadByPathFromTheirBundleOrFromResources()
     {
         IResources resources = FreshResources();
@@ -117,18 +133,23 @@ public class BundleTests
     {
         Host.Start();
         BundleManager manager = UnityEngine.Object.FindObjectOfType<BundleManager>();
-        SceneLoader loader = new SceneLoader(manager, manager.Manifest.GetDescription("scenes/main"), "Scenes/Main.unity");
+        SceneLoader loader = new SceneLoader(manager, manager.Manifest.GetDescription("scenes/main"), "Scenes/Main");
+        SceneLoader notInBundle = new SceneLoader(manager, manager.Manifest.GetDescription("scenes/main"), "Scenes/NoSuchScene");
         SceneLoader missing = new SceneLoader(manager, new BundleDescription("scenes/none"), "Scenes/None");
         bool loaded = false;
+        bool lacked = true;
         bool failed = true;
         loader.OnCallback(r => loaded = r.Result);
+        notInBundle.OnCallback(r => lacked = r.Result);
         missing.OnCallback(r => failed = r.Result);
         manager.StartCoroutine(loader.Load());
+        manager.StartCoroutine(notInBundle.Load());
         manager.StartCoroutine(missing.Load());
-        Host.RunUntil(delegate { return loader.IsDone && missing.IsDone; });
+        Host.RunUntil(delegate { return loader.IsDone && notInBundle.IsDone && missing.IsDone; });
 
         Assert.True(loaded);
         Assert.Equal(1f, loader.Progress);
+        Assert.False(lacked);
         Assert.Null(manager.Get("scenes/main"));
         Assert.False(failed);
         Assert.NotNull(missing.Error);

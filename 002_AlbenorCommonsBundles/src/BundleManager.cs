@@ -139,17 +139,17 @@ namespace Albenor.Commons.Bundles
             }
             else //加载主资源未绑定
             {
-                // Dependencies that are already finished are left out of the bind list, so no
-                // release reaches them on disposal.
+                List<BundleLoader> dependencies = new List<BundleLoader>();
                 foreach (BundleDescription dependency in description.GetAllDependencies())
                 {
                     BundleLoader dependencyLoader = (BundleLoader)Load(dependency, false);
+                    dependencies.Add(dependencyLoader);
                     if (!dependencyLoader.IsDone)
                     {
                         loaders.Add(dependencyLoader);
                     }
                 }
-                loader.Bind(loaders);
+                loader.Bind(dependencies);
             }
 
             //没有依赖包，直接返回主加载器
@@ -208,15 +208,17 @@ namespace Albenor.Commons.Bundles
                     }
                     else //主资源未绑定装载器
                     {
+                        List<BundleLoader> dependencies = new List<BundleLoader>();
                         foreach (BundleDescription dependency in description.GetAllDependencies())
                         {
                             BundleLoader dependencyLoader = (BundleLoader)Load(dependency, false);
+                            dependencies.Add(dependencyLoader);
                             if (!dependencyLoader.IsDone)
                             {
                                 loaders.Add(dependencyLoader);
                             }
                         }
-                        loader.Bind(loaders);
+                        loader.Bind(dependencies);
                     }
                     dependenciesLoaders.AddRange(loaders);
                 }

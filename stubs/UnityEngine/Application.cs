@@ -110,10 +110,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Scenes are not written for the stand-in, so a level load completes at once.
+        /// Scenes are not written for the stand-in, so a level load completes at once; a level
+        /// loads only when a loaded asset bundle holds "name.unity", and otherwise gives none.
         /// </summary>
         public static AsyncOperation LoadLevelAsync(string name)
         {
+            if (!AssetBundle.HoldsScene(name))
+            {
+                Debug.LogError("The level '" + name + "' is in no loaded asset bundle.");
+                return null;
+            }
             AsyncOperation operation = new AsyncOperation();
             operation.progress = 1f;
             operation.isDone = true;

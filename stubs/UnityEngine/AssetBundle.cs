@@ -11,6 +11,7 @@ namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
+        private static readonly List<AssetBundle> _loadedBundles = new List<AssetBundle>();
         private readonly List<string> _names = new List<string>();
         private readonly Dictionary<string, JsonProperty> _entries = new Dictionary<string, JsonProperty>();
         private readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
@@ -37,7 +38,27 @@ namespace UnityEngine
                 Debug.LogError("The AssetBundle '" + url + "' can't be loaded: " + e.Message);
                 return null;
             }
+            _loadedBundles.Add(bundle);
             return bundle;
+        }
+
+        /// <summary>
+        /// Whether a loaded bundle holds the scene "name.unity".
+        /// </summary>
+        internal static bool HoldsScene(string name)
+        {
+            string scene = (name + ".unity").ToLowerInvariant();
+            foreach (AssetBundle bundle in _loadedBundles)
+            {
+                foreach (string n in bundle._names)
+                {
+                    if (Path.GetFileName(n) == scene)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         public string[] GetAllAssetNames()
@@ -159,6 +180,7 @@ namespace UnityEngine
                 }
             }
             _loaded.Clear();
+            _loadedBundles.Remove(this);
             destroyed = true;
         }
     }
