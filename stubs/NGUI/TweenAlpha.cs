@@ -1,55 +1,34 @@
-// Stand-in for NGUI's TweenAlpha: tweens the alpha of the object's widget or panel from `from` to
-// `to`.
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the object's widget or panel, held in x of the
+// tweened value.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
 {
-    public float from = 1f;
-    public float to = 1f;
-
     /// <summary>
     /// Kept here when the object has no widget or panel.
     /// </summary>
     private float mAlpha = 1f;
 
-    public float value
+    protected override Vector3 value
     {
         get
         {
             UIRect rect = GetComponent<UIRect>();
-            return rect != null ? rect.alpha : mAlpha;
+            return new Vector3(rect != null ? rect.alpha : mAlpha, 0f, 0f);
         }
         set
         {
             UIRect rect = GetComponent<UIRect>();
             if (rect != null)
             {
-                rect.alpha = value;
+                rect.alpha = value.x;
             }
-            mAlpha = value;
+            mAlpha = value.x;
         }
-    }
-
-    protected override void OnUpdate(float factor)
-    {
-        value = from * (1f - factor) + to * factor;
-    }
-
-    public override void SetStartToCurrentValue()
-    {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
     }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
-        TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        return comp;
+        return UITweener.Begin<TweenAlpha>(go, duration, new Vector3(alpha, 0f, 0f));
     }
 }

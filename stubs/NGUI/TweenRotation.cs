@@ -1,38 +1,23 @@
-// Stand-in for NGUI's TweenRotation: tweens the object's local rotation from the Euler angles `from`
-// to `to`, angle by angle, so -1 to -359 turns almost a full circle.
+// Stand-in for NGUI's TweenRotation: tweens the object's local rotation from its Euler angles to
+// the Euler angles `to`, angle by angle, so -1 to -359 turns almost a full circle.
 using UnityEngine;
 
 public class TweenRotation : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    public Quaternion value
+    public Vector3 to
     {
-        get { return transform.localRotation; }
-        set { transform.localRotation = value; }
+        get { return mTo; }
+        set { mTo = value; }
     }
 
-    protected override void OnUpdate(float factor)
+    protected override Vector3 value
     {
-        value = Quaternion.Euler(from * (1f - factor) + to * factor);
-    }
-
-    public override void SetStartToCurrentValue()
-    {
-        from = value.eulerAngles;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value.eulerAngles;
+        get { return transform.localRotation.eulerAngles; }
+        set { transform.localRotation = Quaternion.Euler(value); }
     }
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
-        TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration);
-        comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
-        return comp;
+        return UITweener.Begin<TweenRotation>(go, duration, rot.eulerAngles);
     }
 }

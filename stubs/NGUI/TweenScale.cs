@@ -1,37 +1,16 @@
-// Stand-in for NGUI's TweenScale: tweens the object's local scale from `from` to `to`.
+// Stand-in for NGUI's TweenScale: tweens the object's local scale.
 using UnityEngine;
 
 public class TweenScale : UITweener
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-
-    public Vector3 value
+    protected override Vector3 value
     {
         get { return transform.localScale; }
         set { transform.localScale = value; }
     }
 
-    protected override void OnUpdate(float factor)
-    {
-        value = from * (1f - factor) + to * factor;
-    }
-
-    public override void SetStartToCurrentValue()
-    {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
-    }
-
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
     {
-        TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        return comp;
+        return UITweener.Begin<TweenScale>(go, duration, scale);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UITweener: the base of the tweens. Each frame it moves its factor from 0 to 1
-// over duration, after delay, by Time.deltaTime, shapes it with animationCurve and hands it to the
-// tween to set its value. Once ends at 1, disables the tween and runs onFinished; Loop starts over;
-// PingPong goes back and forth.
+// over duration by Time.deltaTime, shapes it with animationCurve and sets the tween's value that far
+// from its start to its end. Once ends at 1, disables the tween and runs onFinished; Loop starts
+// over; PingPong goes back and forth.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,35 +15,18 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public Style style = Style.Once;
-    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
-    public float delay = 0f;
+    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    private bool mStarted;
-    private float mDelayLeft;
+    private Vector3 mFrom;
+    protected Vector3 mTo;
     private float mFactor;
     private float mDirection = 1f;
 
     void Update()
     {
-        float delta = Time.deltaTime;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mDelayLeft = delay;
-        }
-        if (mDelayLeft > 0f)
-        {
-            mDelayLeft -= delta;
-            if (mDelayLeft > 0f)
-            {
-                return;
-            }
-            delta = -mDelayLeft;
-            mDelayLeft = 0f;
-        }
-        mFactor += (duration > 0f ? delta / duration : 1f) * mDirection;
+        mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
         if (style == Style.Loop && mFactor > 1f)
         {
             mFactor -= Mathf.FloorToInt(mFactor);
@@ -68,34 +51,43 @@ public abstract class UITweener : MonoBehaviour
 
     private void Sample(float factor)
     {
-        OnUpdate(animationCurve != null ? animationCurve.Evaluate(factor) : factor);
+        factor = animationCurve != null ? animationCurve.Evaluate(factor) : factor;
+        value = mFrom * (1f - factor) + mTo * factor;
     }
 
     /// <summary>
-    /// Sets the tweened value for the factor: from at 0, to at 1.
+    /// What the tween moves: a position, a scale, Euler angles, or an alpha in x.
     /// </summary>
-    protected abstract void OnUpdate(float factor);
+    protected abstract Vector3 value { get; set; }
 
-    public abstract void SetStartToCurrentValue();
+    public void SetStartToCurrentValue()
+    {
+        mFrom = value;
+    }
 
-    public abstract void SetEndToCurrentValue();
+    public void SetEndToCurrentValue()
+    {
+        mTo = value;
+    }
 
     /// <summary>
     /// The object's tween of that type, added when it has none, started again from the beginning
-    /// with the new duration. Its style, curve, delay and onFinished stay as they were.
+    /// from its current value to the given one with the new duration. Its style, curve and
+    /// onFinished stay as they were.
     /// </summary>
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
+    protected static T Begin<T>(GameObject go, float duration, Vector3 to) where T : UITweener
     {
         T comp = go.GetComponent<T>();
         if (comp == null)
         {
             comp = go.AddComponent<T>();
         }
-        comp.mStarted = false;
         comp.mFactor = 0f;
         comp.mDirection = 1f;
         comp.duration = duration;
         comp.enabled = true;
+        comp.mFrom = comp.value;
+        comp.mTo = to;
         return comp;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's AnimationCurve and Keyframe: a curve through its keys, evaluated
-// between two keys as a cubic Hermite segment from their tangents.
+// between two keys as a straight line.
 using System;
 
 namespace UnityEngine
@@ -9,19 +9,11 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
+        public Keyframe(float time, float value)
         {
             this.time = time;
             this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
         }
     }
 
@@ -65,12 +57,7 @@ namespace UnityEngine
                 Keyframe b = mKeys[i + 1];
                 if (time <= b.time)
                 {
-                    float span = b.time - a.time;
-                    float s = (time - a.time) / span;
-                    float s2 = s * s;
-                    float s3 = s2 * s;
-                    return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * span * a.outTangent
-                        + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * span * b.inTangent;
+                    return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
                 }
             }
             return mKeys[mKeys.Length - 1].value;

@@ -127,7 +127,7 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             Object asset = LoadAsset(name, type);
-            return new AssetBundleRequest(asset, asset != null ? new Object[] { asset } : new Object[0]);
+            return new AssetBundleRequest(asset);
         }
 
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
@@ -138,7 +138,7 @@ namespace UnityEngine
         public AssetBundleRequest LoadAllAssetsAsync(Type type)
         {
             Object[] assets = LoadAllAssets(type);
-            return new AssetBundleRequest(assets.Length > 0 ? assets[0] : null, assets);
+            return new AssetBundleRequest(assets.Length > 0 ? assets[0] : null);
         }
 
         public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object
@@ -165,16 +165,13 @@ namespace UnityEngine
 
     public class AssetBundleRequest : AsyncOperation
     {
-        internal AssetBundleRequest(Object asset, Object[] allAssets)
+        internal AssetBundleRequest(Object asset)
         {
             this.asset = asset;
-            this.allAssets = allAssets;
             progress = 1f;
             isDone = true;
         }
 
         public Object asset { get; private set; }
-
-        public Object[] allAssets { get; private set; }
     }
 }

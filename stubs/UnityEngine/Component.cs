@@ -198,10 +198,5 @@ namespace UnityEngine
         {
             EngineHost.StopCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this);
-        }
     }
 }
