@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Albenor.Commons.Bundles;
 using UnityEngine;
@@ -23,11 +22,7 @@ public class DownloadTests
 
         public BundleServer()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            url = "http://127.0.0.1:" + port + "/";
+            url = "http://127.0.0.1:" + Host.FreePort() + "/";
             _listener.Prefixes.Add(url);
             _listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

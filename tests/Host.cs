@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -66,5 +68,17 @@ internal static class Host
             EngineHost.RunFrame(0.1f);
             Thread.Sleep(1);
         }
+    }
+
+    /// <summary>
+    /// A port on 127.0.0.1 that nothing listens on at the moment.
+    /// </summary>
+    public static int FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 }

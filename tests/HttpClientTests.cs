@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -36,7 +35,7 @@ public class HttpClientTests
         public SignServer(string key)
         {
             _key = key;
-            host = "127.0.0.1:" + FreePort();
+            host = "127.0.0.1:" + Host.FreePort();
             _listener.Prefixes.Add("http://" + host + "/");
             _listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
@@ -47,16 +46,7 @@ public class HttpClientTests
         /// </summary>
         public static string RefusingHost()
         {
-            return "127.0.0.1:" + FreePort();
-        }
-
-        private static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            return "127.0.0.1:" + Host.FreePort();
         }
 
         private void Serve()

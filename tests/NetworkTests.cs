@@ -68,7 +68,7 @@ public class NetworkTests
 
         public HttpServer(ReplyDele reply)
         {
-            url = "http://127.0.0.1:" + FreePort() + "/";
+            url = "http://127.0.0.1:" + Host.FreePort() + "/";
             _listener.Prefixes.Add(url);
             _listener.Start();
             new Thread(delegate()
@@ -95,15 +95,6 @@ public class NetworkTests
         {
             _listener.Stop();
         }
-    }
-
-    private static int FreePort()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
     }
 
     private static byte[] Read(Socket socket, int count)
@@ -244,7 +235,7 @@ public class NetworkTests
         TcpNetwork refused = (TcpNetwork)NetworkConfig.GetNetwork(NetworkType.TcpMessage);
         refused.OnNetworkEvent += delegate(NetworkEventType type, object arg) { events.Add(type); };
         refused.Startup(null);
-        refused.Connect("127.0.0.1," + FreePort());
+        refused.Connect("127.0.0.1," + Host.FreePort());
         Host.RunUntil(delegate { return events.Contains(NetworkEventType.ConnectError); });
         refused.Terminate();
 
@@ -408,7 +399,7 @@ public class NetworkTests
         network.Startup(null);
         try
         {
-            network.Connect("http://127.0.0.1:" + FreePort() + "/");
+            network.Connect("http://127.0.0.1:" + Host.FreePort() + "/");
             MessageBase message = network.GetMessage(0);
             SimpleWWWMessage text = message as SimpleWWWMessage;
             if (text != null)
