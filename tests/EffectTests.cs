@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Albenor.Commons.Bundles;
 using UnityEngine;
 using Xunit;
 
@@ -242,6 +243,32 @@ public class EffectTests : IDisposable
         Host.Frames(2);
         Assert.Null(late.EffectObject);
         Assert.True(effect.IsComplete);
+    }
+
+    [Fact]
+    public void CompositeRunsEachShippedEffectThroughPauseToItsEnd()
+    {
+        IAsyncResult<GameObject> zouyan = BundleResources.GetResources().LoadAssetAsync<GameObject>("Effects/19800_zouyan");
+        Host.RunUntil(delegate { return zouyan.IsDone; });
+        List<GameObject> shipped = new List<GameObject> { zouyan.Result };
+        foreach (string name in new[] { "19800_zouyan", "19814_diaoluotuowei_01", "circle_skill_indicator", "squre_skill_indicator" })
+        {
+            shipped.Add(Resources.Load<GameObject>("Effect/" + name));
+        }
+
+        foreach (GameObject prefab in shipped)
+        {
+            CommonEffectViewObject effect = Prefab<CommonEffectViewObject>("Shipped");
+            effect.elementArray = new EffectViewElement[] { Element(prefab, FXMountType.MOUNT, FXProtocol.BoneName.Body, 0.05f, 0.3f) };
+            effect.PreProcess();
+            Run(effect);
+            Host.Frames(2);
+            effect.Pause();
+            effect.Resume();
+            Host.Frames(3);
+            Assert.True(effect.IsComplete, prefab.name);
+            EffectViewElement.ReleasePrefabDic();
+        }
     }
 
     [Theory]
