@@ -271,6 +271,27 @@ public class EffectTests : IDisposable
         }
     }
 
+    [Fact]
+    public void PausedCompositeWaitsWhileItsRunnerGoesOn()
+    {
+        CommonEffectViewObject effect = Prefab<CommonEffectViewObject>("Held");
+        EffectViewElement glow = Element(Placeholder("HeldGlow"), FXMountType.MOUNT, FXProtocol.BoneName.Body, 0.2f, 0.1f);
+        effect.elementArray = new EffectViewElement[] { glow };
+        effect.PreProcess();
+        Run(effect);
+
+        Host.Frames(1, 0.15f);
+        effect.Pause();
+        Host.Frames(5);
+        Assert.Null(glow.EffectObject);
+        Assert.False(effect.IsComplete);
+        effect.Resume();
+        Host.Frames(1);
+        Assert.NotNull(glow.EffectObject);
+        Host.Frames(2);
+        Assert.True(effect.IsComplete);
+    }
+
     [Theory]
     [InlineData(BulletEffectViewType.Line)]
     [InlineData(BulletEffectViewType.Parabola)]

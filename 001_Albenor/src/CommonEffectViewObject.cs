@@ -180,6 +180,10 @@ public class CommonEffectViewObject : AbstractEffectViewObject
 
     public override void FrameUpdate(float detlaTime)
     {
+        if (Paused)
+        {
+            return;
+        }
         float deltaTime = Time.time - bornTime;
 
         // Starts every element whose time has passed in one frame; the loop stops at the first one
