@@ -127,4 +127,25 @@ public class WidgetTests
         Assert.Null(wrap.GetComponent<SUIWrapContainer>());
         UnityEngine.Object.Destroy(view);
     }
+
+    [Fact]
+    public void ReleasingAWrappedListDestroysEveryRow()
+    {
+        Host.Start();
+        GameObject view = new GameObject("list");
+        DynamicUIData data = view.AddComponent<DynamicUIData>();
+        data.widgetList = new List<DynamicUIControlData>();
+        GameObject wrap = Child(view, data, AlbenorUIWidgetType.WrapContent, "rows", typeof(SUIWrapContainer));
+        for (int i = 0; i < 4; i++)
+        {
+            new GameObject("row" + i).transform.parent = wrap.transform;
+        }
+        Owner owner = view.AddComponent<Owner>();
+        owner.AutoAssembleUI(false);
+
+        owner.widgets[0].Release();
+        Host.Frames(1);
+        Assert.Equal(0, wrap.transform.childCount);
+        UnityEngine.Object.Destroy(view);
+    }
 }

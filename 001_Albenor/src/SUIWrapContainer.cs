@@ -11,7 +11,7 @@ public class SUIWrapContainer : MonoBehaviour
     /// </summary>
     public void Clear()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
             Destroy(transform.GetChild(i).gameObject);
         }
