@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -81,5 +82,30 @@ public class LuaTests
         Host.Frames(1);
         Assert.False(manager.IsOpen(1100, 0));
         Assert.True(screen == null);
+    }
+
+    [Fact]
+    public void ALuaModuleRunsTheCallsMadeWhileItsScriptLoads()
+    {
+        Host.Start();
+        // A loaded script asset is cached only weakly: collected here and at the end, it loads anew
+        // for this test and the one above, whichever runs first.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        AlbenorModuleFactory.GetInstance().RegistModule(new ModuleRegistry(1100));
+        AlbenorModuleManager manager = AlbenorModuleManager.GetInstance();
+        int opens = 0;
+        AlbenorModuleManager.OpenUIDele count = delegate { opens++; };
+        manager.OpenUIEvent += count;
+        // Its start opens the screen; the calls then open it again and close it.
+        manager.OpenUI(1100, 0, "p");
+        manager.CallModule(1100, 4);
+        Host.RunUntil(() => opens == 3 || manager.IsOpen(1100, 0));
+        Host.Frames(1);
+        manager.OpenUIEvent -= count;
+        Assert.Equal(3, opens);
+        Assert.False(manager.IsOpen(1100, 0));
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
     }
 }

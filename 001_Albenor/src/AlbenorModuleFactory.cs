@@ -85,6 +85,11 @@ public class AlbenorModuleFactory
        
     }
 
+    public bool IsLoading(int moduleId)
+    {
+        return mLoadingLuaModule.ContainsKey(moduleId);
+    }
+
     public void RegistModule(ModuleRegistry regist)
     {
         // Duplicate IDs are ignored, so the first registration for an ID stays in force and later

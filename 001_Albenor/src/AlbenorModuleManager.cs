@@ -14,6 +14,8 @@ public class AlbenorModuleManager
 
     private Dictionary<int, AAlbenorModuleBase> _modules = new Dictionary<int, AAlbenorModuleBase>(new IntEqualityComparer());
 
+    private ModuleCommandCache _waitingCommands = new ModuleCommandCache();
+
     /// <summary>
     /// Told of every OpenUI a module gets, also of one that only queues a command.
     /// </summary>
@@ -56,6 +58,15 @@ public class AlbenorModuleManager
         _modules[module.ModuleID] = module;
         module.moduleLoadCompleteEvt += HandleModuleLoadComplete;
         module.Startup();
+        IEnumerable<AModuleCommandBase> waiting = _waitingCommands.RetrievesCommands(module.ModuleID);
+        if (waiting != null)
+        {
+            foreach (AModuleCommandBase cmd in waiting)
+            {
+                cmd.targetModule = module;
+                cmd.ExecuteCommand();
+            }
+        }
     }
 
     private void HandleModuleLoadComplete(int moduleId)
@@ -73,6 +84,10 @@ public class AlbenorModuleManager
         if (module != null)
         {
             module.OpenUI(uiIndex, param);
+        }
+        else if (AlbenorModuleFactory.GetInstance().IsLoading(moduleId))
+        {
+            _waitingCommands.CacheCommand(UIControlCommand.Create(UIControlCommand.UICommand.Open, moduleId, uiIndex, param));
         }
     }
 
@@ -117,6 +132,11 @@ public class AlbenorModuleManager
     private void ExecuteCommand(int moduleId, AModuleCommandBase cmd)
     {
         AAlbenorModuleBase module = GetModule(moduleId);
+        if (module == null && AlbenorModuleFactory.GetInstance().IsLoading(moduleId))
+        {
+            _waitingCommands.CacheCommand(cmd);
+            return;
+        }
         if (module == null)
         {
             AModuleCommandBase.Destroy(cmd);
