@@ -42,9 +42,10 @@ public class UtilityTests
     }
 
     [Fact]
-    public void StringsKeepOnlyVisibleAsciiWordCharacters()
+    public void StringsLoseOnlyTheirInvisibleCharacters()
     {
-        Assert.Equal("abc_1-2", StringUtil.ReplaceNonvisibleCharacters("a b\u00e9c!_1-2\udcab"));
+        Assert.Equal("卡妙", StringUtil.ReplaceNonvisibleCharacters("卡妙\udcab\udcab\udcab"));
+        Assert.Equal("a b\u00e9c!_1-2 \ud83d\ude00", StringUtil.ReplaceNonvisibleCharacters("a b\u00e9c!\u200b_1-2\u0007 \ud83d\ude00\ud83d"));
         Assert.Equal(string.Empty, StringUtil.ReplaceNonvisibleCharacters(null));
     }
 

@@ -27,9 +27,8 @@ public static class StringUtil
             if (String.IsNullOrEmpty(input))
                 return String.Empty;
 
-            // Keeps only ASCII letters, digits, underscore and hyphen, e.g. "ab c!" becomes "abc".
-            // Non-ASCII text is removed as well.
-            return Regex.Replace(input, @"[^a-zA-Z0-9_-]", string.Empty);
+            // Removes control and format characters and lone surrogates; text of any script stays.
+            return Regex.Replace(input, @"[\p{Cc}\p{Cf}]|[\ud800-\udbff](?![\udc00-\udfff])|(?<![\ud800-\udbff])[\udc00-\udfff]", string.Empty);
         }
         catch (Exception)
         {
