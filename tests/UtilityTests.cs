@@ -64,6 +64,18 @@ public class UtilityTests
     }
 
     [Fact]
+    public void ListCacheTakesANewValueAfterAPop()
+    {
+        ListCache<string> cache = new ListCache<string>();
+        cache.Cache("a");
+        cache.Cache("b");
+        cache.PopCache(0);
+        cache.Cache("c");
+        Assert.Equal(2, cache.Count);
+        Assert.Contains("c", cache.GetAllCache());
+    }
+
+    [Fact]
     public void PendingContainerFollowsItsChildren()
     {
         PendingContainer container = new PendingContainer();

@@ -20,11 +20,14 @@ public class ListCache<T>
 
     public void Cache(T obj)
     {
-        // A value already stored is skipped. Otherwise the key is the current Count, e.g. the
-        // third entry gets "2".
+        // A value already stored is skipped. Otherwise the key is the first number from Count up
+        // that is not in use, e.g. the third entry gets "2".
         if (cacheList.ContainsValue(obj))
             return;
-        cacheList.Add(Count.ToString(), obj);
+        int key = Count;
+        while (cacheList.ContainsKey(key.ToString()))
+            key++;
+        cacheList.Add(key.ToString(), obj);
     }
 
     public void Cache(int id, T obj)
