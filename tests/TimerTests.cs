@@ -150,4 +150,24 @@ public class TimerTests
         long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         Assert.InRange(AlbenorTime.TimeStamp, now - 1, now + 2);
     }
+
+    [Fact]
+    public void ServerTimeInSummerIsTheLocalTimeOfItsInstant()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            AlbenorTime.SetServerTime(1719792000000);
+            Host.Frames(1);
+            Assert.Equal(new DateTime(2024, 7, 1, 2, 0, 0), AlbenorTime.JavaTimeStampToDate(1719792000000));
+            Assert.Equal(new DateTime(2024, 7, 1, 2, 0, 0, 100), AlbenorTime.ServerNow, TimeSpan.FromMilliseconds(10));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
 }

@@ -7,7 +7,6 @@ public class AlbenorTime
     private static float _serverTime;
 
     private static DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-    private static DateTime localDtStart = TimeZone.CurrentTimeZone.ToLocalTime(dtStart);
 
     /// <summary>
     /// Milliseconds since 1970 become a local DateTime. One millisecond is 10000 ticks, so 1500
@@ -16,7 +15,7 @@ public class AlbenorTime
     public static DateTime JavaTimeStampToDate(long timeStamp)
     {
         TimeSpan toNow = new TimeSpan(timeStamp * 10000);
-        DateTime dtResult = localDtStart.Add(toNow);
+        DateTime dtResult = dtStart.Add(toNow).ToLocalTime();
         return dtResult;
     }
 
