@@ -42,9 +42,10 @@ public class UtilityTests
     }
 
     [Fact]
-    public void StringsKeepOnlyVisibleAsciiWordCharacters()
+    public void StringsLoseOnlyTheirInvisibleCharacters()
     {
-        Assert.Equal("abc_1-2", StringUtil.ReplaceNonvisibleCharacters("a b\u00e9c!_1-2\udcab"));
+        Assert.Equal("卡妙", StringUtil.ReplaceNonvisibleCharacters("卡妙\udcab\udcab\udcab"));
+        Assert.Equal("a b\u00e9c!_1-2 \ud83d\ude00", StringUtil.ReplaceNonvisibleCharacters("a b\u00e9c!\u200b_1-2\u0007 \ud83d\ude00\ud83d"));
         Assert.Equal(string.Empty, StringUtil.ReplaceNonvisibleCharacters(null));
     }
 
@@ -60,6 +61,18 @@ public class UtilityTests
         Assert.Equal("a", cache.PopCache(0));
         Assert.Null(cache.PeekCache(0));
         Assert.Equal(new[] { "b" }, new List<string>(cache.GetAllCache()));
+    }
+
+    [Fact]
+    public void ListCacheTakesANewValueAfterAPop()
+    {
+        ListCache<string> cache = new ListCache<string>();
+        cache.Cache("a");
+        cache.Cache("b");
+        cache.PopCache(0);
+        cache.Cache("c");
+        Assert.Equal(2, cache.Count);
+        Assert.Contains("c", cache.GetAllCache());
     }
 
     [Fact]
