@@ -59,6 +59,29 @@ public class BundleTests
     }
 
     [Fact]
+    public void AMainAssetIsFoundByItsLiteralName()
+    {
+        FreshResources();
+        BundleManager manager = UnityEngine.Object.FindObjectOfType<BundleManager>();
+        string folder = System.IO.Path.Combine(Host.PersistentDataPath, "main-assets");
+        System.IO.Directory.CreateDirectory(folder);
+        BundleDescription brackets = new BundleDescription("test/a(1)");
+        BundleDescription prefix = new BundleDescription("test/b");
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, brackets.UniqueFullName), "{\"assets/test/a(1).asset\": {\"AudioClip\": {\"length\": 1}}}");
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, prefix.UniqueFullName), "{\"assets/test/bc.asset\": {\"AudioClip\": {\"length\": 1}}, \"assets/test/b.asset\": {\"AudioClip\": {\"length\": 2}}}");
+        string root = manager.Root;
+        manager.Root = "file://" + folder + "/";
+        Bundle a = Wait(manager.Load(brackets, false));
+        Bundle b = Wait(manager.Load(prefix, false));
+        manager.Root = root;
+
+        Assert.Equal("a(1)", a.LoadAsset<AudioClip>("test/a(1)").name);
+        Assert.Equal(2f, b.LoadAsset<AudioClip>("Test/B").length);
+        a.Dispose();
+        b.Dispose();
+    }
+
+    [Fact]
     public void AssetsLoadByPathFromTheirBundleOrFromResources()
     {
         IResources resources = FreshResources();

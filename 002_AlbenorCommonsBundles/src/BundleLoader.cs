@@ -255,9 +255,8 @@ namespace Albenor.Commons.Bundles
             string[] names = bundle.GetAllAssetNames();
             foreach (string n in names)
             {
-                // The short name is used as a regular expression, so characters such as '.' match
-                // any character; the first match in the bundle's asset order wins.
-                if (Regex.IsMatch(n, "/" + shortName, RegexOptions.IgnoreCase))
+                // The short name is matched literally, as a file name followed by its extension.
+                if (Regex.IsMatch(n, "/" + Regex.Escape(shortName) + "\\.[^/]*$", RegexOptions.IgnoreCase))
                 {
                     return n;
                 }

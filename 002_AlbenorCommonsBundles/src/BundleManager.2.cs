@@ -181,7 +181,7 @@ namespace Albenor.Commons.Bundles {
 			this.manager = manager;
 			this.description = description;
 			this.additive = additive;
-			this.sceneName = Regex.Replace(sceneName, "\\.[a-zA-z0-9_-]+$", "");
+			this.sceneName = Regex.Replace(sceneName, "\\.[a-zA-Z0-9_-]+$", "");
 		}
 
 		/// <summary>

@@ -55,6 +55,10 @@ namespace Albenor.Commons.Bundles
 									result.Result = false;
 									result.IsDone = true;
 									Debug.LogErrorFormat("下载文件错误：{0} reason:{1}", d.UniqueFullName, w.error);
+									w.Dispose();
+									foreach (var running in tasks) {
+										running.Value.Dispose();
+									}
 									yield break;
 								}
 								AssetBundle bundle = w.assetBundle;
@@ -63,6 +67,7 @@ namespace Albenor.Commons.Bundles
 									// loaded copy.
 									bundle.Unload(true);
 								}
+								w.Dispose();
 							} else {
 								// Partial progress of running tasks, e.g. half of a 2000 byte file
 								// adds 1000.
