@@ -292,6 +292,23 @@ public class EffectTests : IDisposable
         Assert.True(effect.IsComplete);
     }
 
+    [Fact]
+    public void CompositeWithoutSourcePlaysAtItsOffset()
+    {
+        CommonEffectViewObject effect = Prefab<CommonEffectViewObject>("Ground");
+        EffectViewElement mark = Element(Placeholder("GroundMark"), FXMountType.MOUNT, FXProtocol.BoneName.Body, 0.05f, 0.3f);
+        mark.offsetPosition = new Vector3(1f, 0f, 2f);
+        effect.elementArray = new EffectViewElement[] { mark };
+        effect.PreProcess();
+        effect.SetTarget(_target);
+        effect.Startup();
+        _driver.effects.Add(effect);
+
+        Host.Frames(2);
+        Near(mark.offsetPosition, mark.EffectObject.transform.position);
+        Assert.True(mark.EffectObject.GetComponent<ParticleSystem>().time > 0f);
+    }
+
     [Theory]
     [InlineData(BulletEffectViewType.Line)]
     [InlineData(BulletEffectViewType.Parabola)]

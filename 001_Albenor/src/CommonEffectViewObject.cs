@@ -85,6 +85,9 @@ public class CommonEffectViewObject : AbstractEffectViewObject
     protected int _startStep = -1;
     protected int _endStep = -1;
 
+    // Game time at which the pause began, on the same clock as bornTime.
+    private float _pauseGameTime;
+
     public override FXViewType effectType
     {
         get { return FXViewType.Common; }
@@ -248,6 +251,7 @@ public class CommonEffectViewObject : AbstractEffectViewObject
     public override void Pause()
     {
         base.Pause();
+        _pauseGameTime = Time.time;
 
         foreach (EffectViewElement element in elementArray)
         {
@@ -259,10 +263,10 @@ public class CommonEffectViewObject : AbstractEffectViewObject
     {
         base.Resume();
 
-        // Pushing bornTime forward by the paused span keeps start and end times from moving up.
-        // Pause is assumed to have set pauseBornTime on the same real-time clock.
-        float now = Time.realtimeSinceStartup;
-        float deltaTime = now - pauseBornTime;
+        // Pushing bornTime forward by the paused span of game time keeps start and end times from
+        // moving up.
+        float now = Time.time;
+        float deltaTime = now - _pauseGameTime;
         bornTime += deltaTime;
 
         foreach (EffectViewElement element in elementArray)

@@ -106,8 +106,7 @@ public class EffectViewElement {
             effectObject.gameObject.layer = mountBone.gameObject.layer;
         }
 
-        if (target != null) {
-            // Reads source.GetTransform, so a target without a source would fail here.
+        if (source != null && target != null) {
             float distance = Vector3.Distance(source.GetTransform.position, target.GetTransform.position);
 
             ResetParticleSystemParam(mountBone, target.GetTransform, distance);
