@@ -378,6 +378,24 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
+    public void VolleyEndsOnlyAfterItsLastBulletHits()
+    {
+        MultiBulletEffectViewObject volley = Prefab<MultiBulletEffectViewObject>("Swift");
+        volley.effectPrefab = Placeholder("SwiftFx");
+        volley.direction = Quaternion.identity;
+        volley.count = 3;
+        volley.releaseInterval = 0.15f;
+        volley.StartPos = volley.TargetPos = FXProtocol.BoneName.Body;
+        Run(volley, "200", "0");
+
+        Host.Frames(4);
+        Assert.False(volley.IsComplete);
+        Host.Frames(1);
+        Assert.True(volley.IsComplete);
+        Assert.Equal(new[] { EffectViewEventType.BulletHit, EffectViewEventType.BulletHit, EffectViewEventType.BulletHit, EffectViewEventType.EndEvent }, _recorder.events);
+    }
+
+    [Fact]
     public void ChainReachesTheTargetAndStays()
     {
         ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Chain");

@@ -128,7 +128,7 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
             }
 
             // 特效播放结束
-            if (bullets.Count <= 0)
+            if (currCount >= count && bullets.Count <= 0)
             {
                 isComplete = true;
                 DispatchEvent(EffectViewEventType.EndEvent);
