@@ -462,6 +462,44 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
+    public void ProjectilesStartWithoutTheNamedBonesOrATarget()
+    {
+        NoTargetBulletEffectViewObject pierce = Prefab<NoTargetBulletEffectViewObject>("Stray");
+        ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Link");
+        NoTargetBulletEffectViewObject blind = Prefab<NoTargetBulletEffectViewObject>("Blind");
+        BulletColliderEffectViewObject loose = Prefab<BulletColliderEffectViewObject>("Loose");
+        pierce.effectPrefab = chain.effectPrefab = blind.effectPrefab = loose.effectPrefab = Placeholder("StrayFx");
+        pierce.direction = chain.direction = blind.direction = loose.direction = Quaternion.identity;
+        pierce.StartPos = pierce.TargetPos = chain.StartPos = chain.TargetPos = "Tail";
+        chain.speed = 10f;
+        loose.maxExistTime = 0.45f;
+        Run(pierce, "10", "0", "5.5");
+        Run(chain);
+        _target = null;
+        Run(blind, "10", "0", "5.5");
+        Run(loose, "10", "0");
+
+        Host.Frames(12);
+        Assert.True(pierce.IsComplete);
+        Assert.True(chain.IsComplete);
+        Assert.Same(blind.transform, blind.effectObj.transform.parent);
+        Assert.True(loose.IsComplete);
+    }
+
+    [Fact]
+    public void ColliderBulletTurnedSlightlyAsideFacesAhead()
+    {
+        _target = new Creature("Aside", new Vector3(-1f, 0f, 10f));
+        BulletColliderEffectViewObject bullet = Prefab<BulletColliderEffectViewObject>("Level");
+        bullet.type = BulletEffectViewType.IgnoreDirection;
+        bullet.effectPrefab = Placeholder("LevelFx");
+        bullet.direction = Quaternion.identity;
+        Run(bullet, "10", "0");
+
+        Near(Vector3.forward, bullet.transform.forward);
+    }
+
+    [Fact]
     public void ColliderBulletReportsTheCreatureItTouches()
     {
         BulletColliderEffectViewObject bullet = Prefab<BulletColliderEffectViewObject>("Probe");

@@ -109,7 +109,7 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
             Vector3 angle = transform.localRotation.eulerAngles;
             angle.x = 0;
             angle.z = 0;
-            if (angle.y > 90 || angle.y < -90)
+            if (angle.y > 90 && angle.y < 270)
             {
                 angle.y = 180;
             }
@@ -180,9 +180,12 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
         }
 
         // Direction is fixed at startup; the bullet flies straight and does not follow a moving
-        // target. SetTarget must have found a bone first.
-        _bulletDirection = _targetTransform.position - transform.position;
-        _bulletDirection.Normalize();
+        // target. Without a target it stays put until maxExistTime.
+        if (_targetTransform != null)
+        {
+            _bulletDirection = _targetTransform.position - transform.position;
+            _bulletDirection.Normalize();
+        }
     }
 
     public override void SetEffectParams(string[] effectParam)

@@ -154,13 +154,13 @@ public class ChainEffectViewObject : AbstractEffectViewObject
         _source = source;
         if (source != null)
         {
-            // There is no root fallback; a missing bone leaves _sourceTransform null, and
-            // OnStartup would throw.
+            // Falls back to the creature's root transform when the named bone is absent.
             _sourceTransform = _source.FindBone(StartPos);
-            if (_sourceTransform != null)
+            if (_sourceTransform == null)
             {
-                transform.position = _sourceTransform.position;
+                _sourceTransform = _source.GetTransform;
             }
+            transform.position = _sourceTransform.position;
             
         }
     }
@@ -172,8 +172,11 @@ public class ChainEffectViewObject : AbstractEffectViewObject
         _target = target;
         if (target != null)
         {
-            // Missing bone gives null here, and FrameUpdate then does nothing and never finishes.
             _targetTransform = _target.FindBone(TargetPos);
+            if (_targetTransform == null)
+            {
+                _targetTransform = _target.GetTransform;
+            }
         }
         else
         {

@@ -86,9 +86,10 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
         _source = source;
         if (source != null) {
             _sourceTransform = _source.FindBone(StartPos);
-            if (_sourceTransform != null) {
-                transform.position = _sourceTransform.position;
+            if (_sourceTransform == null) {
+                _sourceTransform = _source.GetTransform;
             }
+            transform.position = _sourceTransform.position;
         }
     }
 
@@ -109,6 +110,9 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
         _target = target;
         if (target != null) {
             _targetTransform = _target.FindBone(TargetPos);
+            if (_targetTransform == null) {
+                _targetTransform = _target.GetTransform;
+            }
         } else {
             _targetTransform = null;
         }
@@ -119,8 +123,7 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
         rigidbody.useGravity = false;
 
         if (_effectObj == null) {
-            // Needs SetSource to have found StartPos first; _sourceTransform is used without a
-            // null check.
+            // Needs SetSource to have run first; _sourceTransform is used without a null check.
             _effectObj = GameObject.Instantiate(effectPrefab.gameObject, _sourceTransform.position + offsetPosition, direction) as GameObject;
         } else {
             _effectObj.SetActive(true);
@@ -138,10 +141,12 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
         // Aim point keeps the current x and y and only shifts z 30 units beyond the target, so the
         // bullet passes through the target instead of stopping on it.
         _targetPos = transform.position;
-        if (_targetTransform.position.z > transform.position.z) {
-            _targetPos.z = _targetTransform.position.z + 30f;
-        } else {
-            _targetPos.z = _targetTransform.position.z - 30f;
+        if (_targetTransform != null) {
+            if (_targetTransform.position.z > transform.position.z) {
+                _targetPos.z = _targetTransform.position.z + 30f;
+            } else {
+                _targetPos.z = _targetTransform.position.z - 30f;
+            }
         }
 
         var particleSystem = _effectObj.GetComponent<ParticleSystem>();
