@@ -623,6 +623,31 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
+    public void EffectLetGoWhilePausedRunsAgainFromThePool()
+    {
+        ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Halt");
+        MultiBulletEffectViewObject volley = Prefab<MultiBulletEffectViewObject>("HaltVolley");
+        chain.effectPrefab = volley.effectPrefab = Placeholder("HaltFx");
+        chain.direction = volley.direction = Quaternion.identity;
+        chain.StartPos = chain.TargetPos = volley.StartPos = volley.TargetPos = FXProtocol.BoneName.Body;
+        chain.speed = 10f;
+        volley.count = 2;
+
+        foreach (AbstractEffectViewObject prefab in new AbstractEffectViewObject[] { chain, volley })
+        {
+            GameObject instance = ObjectPoolManager.CreatePooled(prefab.gameObject, Vector3.zero, Quaternion.identity);
+            AbstractEffectViewObject effect = instance.GetComponent<AbstractEffectViewObject>();
+            Run(effect, "10", "0");
+            effect.Pause();
+            effect.Terminate();
+            _driver.effects.Remove(effect);
+            ObjectPoolManager.DestroyPooled(instance);
+
+            Assert.True(Course(prefab, new List<AbstractEffectViewObject>(), "10", "0") < 50, prefab.name);
+        }
+    }
+
+    [Fact]
     public void VolleyCutShortStartsAfreshFromThePool()
     {
         MultiBulletEffectViewObject prefab = Prefab<MultiBulletEffectViewObject>("Cut");

@@ -59,12 +59,14 @@ public abstract class AbstractEffectViewObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears _inited so a pooled instance runs OnSpawned again on its next Startup.
+    /// Clears _inited so a pooled instance runs OnSpawned again on its next Startup, and a pause
+    /// still on, so that it runs again then.
     /// </summary>
     public void Terminate()
     {
         OnDespawned();
         _inited = false;
+        _paused = false;
         _source = null;
         _target = null;
     }

@@ -57,6 +57,10 @@ public class ChainEffectViewObject : AbstractEffectViewObject
     protected override void OnDespawned()
     {
         stayState = false;
+        if (Paused)
+        {
+            speed = speedBackup;
+        }
         Destroy(_effectObj);
     }
 
@@ -221,9 +225,14 @@ public class ChainEffectViewObject : AbstractEffectViewObject
 
     public override void Pause()
     {
+        bool paused = Paused;
         base.Pause();
-        // Speed is saved and zeroed so UpdatePosition stands still; Resume puts it back.
-        speedBackup = speed;
+        // Speed is saved and zeroed so UpdatePosition stands still; Resume puts it back. A second
+        // Pause keeps the speed saved by the first.
+        if (!paused)
+        {
+            speedBackup = speed;
+        }
         speed = 0;
     }
 

@@ -172,11 +172,13 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
     }
 
     public override void Pause() {
+        bool paused = Paused;
         base.Pause();
 
-        // Pausing twice overwrites the backup with 0, and the bullet then stays stopped after
-        // Resume.
-        speedBackup = speed;
+        // A second Pause keeps the speed saved by the first, for Resume to restore.
+        if (!paused) {
+            speedBackup = speed;
+        }
         speed = 0;
 
         ParticleSystem pSys = _effectObj.GetComponent<ParticleSystem>();
