@@ -292,6 +292,23 @@ public class EffectTests : IDisposable
         Assert.True(effect.IsComplete);
     }
 
+    [Fact]
+    public void CompositeWithoutSourcePlaysAtItsOffset()
+    {
+        CommonEffectViewObject effect = Prefab<CommonEffectViewObject>("Ground");
+        EffectViewElement mark = Element(Placeholder("GroundMark"), FXMountType.MOUNT, FXProtocol.BoneName.Body, 0.05f, 0.3f);
+        mark.offsetPosition = new Vector3(1f, 0f, 2f);
+        effect.elementArray = new EffectViewElement[] { mark };
+        effect.PreProcess();
+        effect.SetTarget(_target);
+        effect.Startup();
+        _driver.effects.Add(effect);
+
+        Host.Frames(2);
+        Near(mark.offsetPosition, mark.EffectObject.transform.position);
+        Assert.True(mark.EffectObject.GetComponent<ParticleSystem>().time > 0f);
+    }
+
     [Theory]
     [InlineData(BulletEffectViewType.Line)]
     [InlineData(BulletEffectViewType.Parabola)]
@@ -361,6 +378,24 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
+    public void VolleyEndsOnlyAfterItsLastBulletHits()
+    {
+        MultiBulletEffectViewObject volley = Prefab<MultiBulletEffectViewObject>("Swift");
+        volley.effectPrefab = Placeholder("SwiftFx");
+        volley.direction = Quaternion.identity;
+        volley.count = 3;
+        volley.releaseInterval = 0.15f;
+        volley.StartPos = volley.TargetPos = FXProtocol.BoneName.Body;
+        Run(volley, "200", "0");
+
+        Host.Frames(4);
+        Assert.False(volley.IsComplete);
+        Host.Frames(1);
+        Assert.True(volley.IsComplete);
+        Assert.Equal(new[] { EffectViewEventType.BulletHit, EffectViewEventType.BulletHit, EffectViewEventType.BulletHit, EffectViewEventType.EndEvent }, _recorder.events);
+    }
+
+    [Fact]
     public void ChainReachesTheTargetAndStays()
     {
         ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Chain");
@@ -424,6 +459,44 @@ public class EffectTests : IDisposable
         Assert.Equal(new[] { EffectViewEventType.GoThrough, EffectViewEventType.GoThrough, EffectViewEventType.EndEvent }, _recorder.events);
         Assert.Same(passer.Capsule, _recorder.args[0]);
         Assert.Same(_target.Capsule, _recorder.args[1]);
+    }
+
+    [Fact]
+    public void ProjectilesStartWithoutTheNamedBonesOrATarget()
+    {
+        NoTargetBulletEffectViewObject pierce = Prefab<NoTargetBulletEffectViewObject>("Stray");
+        ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Link");
+        NoTargetBulletEffectViewObject blind = Prefab<NoTargetBulletEffectViewObject>("Blind");
+        BulletColliderEffectViewObject loose = Prefab<BulletColliderEffectViewObject>("Loose");
+        pierce.effectPrefab = chain.effectPrefab = blind.effectPrefab = loose.effectPrefab = Placeholder("StrayFx");
+        pierce.direction = chain.direction = blind.direction = loose.direction = Quaternion.identity;
+        pierce.StartPos = pierce.TargetPos = chain.StartPos = chain.TargetPos = "Tail";
+        chain.speed = 10f;
+        loose.maxExistTime = 0.45f;
+        Run(pierce, "10", "0", "5.5");
+        Run(chain);
+        _target = null;
+        Run(blind, "10", "0", "5.5");
+        Run(loose, "10", "0");
+
+        Host.Frames(12);
+        Assert.True(pierce.IsComplete);
+        Assert.True(chain.IsComplete);
+        Assert.Same(blind.transform, blind.effectObj.transform.parent);
+        Assert.True(loose.IsComplete);
+    }
+
+    [Fact]
+    public void ColliderBulletTurnedSlightlyAsideFacesAhead()
+    {
+        _target = new Creature("Aside", new Vector3(-1f, 0f, 10f));
+        BulletColliderEffectViewObject bullet = Prefab<BulletColliderEffectViewObject>("Level");
+        bullet.type = BulletEffectViewType.IgnoreDirection;
+        bullet.effectPrefab = Placeholder("LevelFx");
+        bullet.direction = Quaternion.identity;
+        Run(bullet, "10", "0");
+
+        Near(Vector3.forward, bullet.transform.forward);
     }
 
     [Fact]
@@ -546,6 +619,31 @@ public class EffectTests : IDisposable
             Assert.Same(used[0], used[1]);
             Assert.True(first > 3, prefabs[i].name + " ran " + first + " frames");
             Assert.Equal(first, again);
+        }
+    }
+
+    [Fact]
+    public void EffectLetGoWhilePausedRunsAgainFromThePool()
+    {
+        ChainEffectViewObject chain = Prefab<ChainEffectViewObject>("Halt");
+        MultiBulletEffectViewObject volley = Prefab<MultiBulletEffectViewObject>("HaltVolley");
+        chain.effectPrefab = volley.effectPrefab = Placeholder("HaltFx");
+        chain.direction = volley.direction = Quaternion.identity;
+        chain.StartPos = chain.TargetPos = volley.StartPos = volley.TargetPos = FXProtocol.BoneName.Body;
+        chain.speed = 10f;
+        volley.count = 2;
+
+        foreach (AbstractEffectViewObject prefab in new AbstractEffectViewObject[] { chain, volley })
+        {
+            GameObject instance = ObjectPoolManager.CreatePooled(prefab.gameObject, Vector3.zero, Quaternion.identity);
+            AbstractEffectViewObject effect = instance.GetComponent<AbstractEffectViewObject>();
+            Run(effect, "10", "0");
+            effect.Pause();
+            effect.Terminate();
+            _driver.effects.Remove(effect);
+            ObjectPoolManager.DestroyPooled(instance);
+
+            Assert.True(Course(prefab, new List<AbstractEffectViewObject>(), "10", "0") < 50, prefab.name);
         }
     }
 

@@ -57,6 +57,10 @@ public class ChainEffectViewObject : AbstractEffectViewObject
     protected override void OnDespawned()
     {
         stayState = false;
+        if (Paused)
+        {
+            speed = speedBackup;
+        }
         Destroy(_effectObj);
     }
 
@@ -154,13 +158,13 @@ public class ChainEffectViewObject : AbstractEffectViewObject
         _source = source;
         if (source != null)
         {
-            // There is no root fallback; a missing bone leaves _sourceTransform null, and
-            // OnStartup would throw.
+            // Falls back to the creature's root transform when the named bone is absent.
             _sourceTransform = _source.FindBone(StartPos);
-            if (_sourceTransform != null)
+            if (_sourceTransform == null)
             {
-                transform.position = _sourceTransform.position;
+                _sourceTransform = _source.GetTransform;
             }
+            transform.position = _sourceTransform.position;
             
         }
     }
@@ -172,8 +176,11 @@ public class ChainEffectViewObject : AbstractEffectViewObject
         _target = target;
         if (target != null)
         {
-            // Missing bone gives null here, and FrameUpdate then does nothing and never finishes.
             _targetTransform = _target.FindBone(TargetPos);
+            if (_targetTransform == null)
+            {
+                _targetTransform = _target.GetTransform;
+            }
         }
         else
         {
@@ -218,9 +225,14 @@ public class ChainEffectViewObject : AbstractEffectViewObject
 
     public override void Pause()
     {
+        bool paused = Paused;
         base.Pause();
-        // Speed is saved and zeroed so UpdatePosition stands still; Resume puts it back.
-        speedBackup = speed;
+        // Speed is saved and zeroed so UpdatePosition stands still; Resume puts it back. A second
+        // Pause keeps the speed saved by the first.
+        if (!paused)
+        {
+            speedBackup = speed;
+        }
         speed = 0;
     }
 
