@@ -172,4 +172,21 @@ public class StateMachineTests
         Assert.Equal(new[] { "Idle", "Walk", "Run", "Walk" }, changes);
         Assert.Equal(7, events);
     }
+
+    [Fact]
+    public void MachinesWithNoCurrentStateAnswerAndTakeTheirFirstState()
+    {
+        Owner owner = new Owner();
+        AlbenorStateMachine<Owner, int> idFsm = new AlbenorStateMachine<Owner, int>(owner);
+        idFsm.RegistState(1, new IdState());
+        idFsm.ChangeState(1);
+        Assert.True(idFsm.IsInState(1));
+
+        SStateMachine<Owner> typeFsm = new SStateMachine<Owner>(owner);
+        typeFsm.RegistState(new Idle());
+        Assert.False(typeFsm.IsInState(typeof(Idle)));
+        typeFsm.ChangeState(typeof(Idle));
+        typeFsm.ResetState();
+        Assert.False(typeFsm.IsInState(typeof(Idle)));
+    }
 }

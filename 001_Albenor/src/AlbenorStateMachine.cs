@@ -272,7 +272,7 @@ public class AlbenorStateMachine<T, STATE_TYPE> : IUpdateListener
     public void ChangeState(STATE_TYPE stateId, object param = null)
     {
         // Asking for the current id does nothing, so the state is never exited and re-entered.
-        if (stateId.Equals(currentState.stateId))
+        if (currentState != null && stateId.Equals(currentState.stateId))
         {
             return;
         }

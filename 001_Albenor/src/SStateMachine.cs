@@ -141,7 +141,7 @@ public class SStateMachine<T> : IUpdateListener
         SState<T> state = null;
         if (_stateDic.TryGetValue(stateType, out state))
         {
-            if (currentState.GetType() == state.GetType())
+            if (currentState != null && currentState.GetType() == state.GetType())
             {
                 return true;
             }
