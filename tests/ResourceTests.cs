@@ -87,6 +87,20 @@ public class ResourceTests
         Assert.NotNull(loader.GetResource("Effect/19800_zouyan"));
     }
 
+    [Fact]
+    public void BasicResourcesReportReadyAlsoWhenABundleFails()
+    {
+        Host.Start();
+        AlbenorBasicResLoader loader = (AlbenorBasicResLoader)Activator.CreateInstance(typeof(AlbenorBasicResLoader), true);
+        loader.RegistBasicRes(AlbenorResType.UI, "missing");
+        bool ready = false;
+        loader.OnBasicResReady += delegate { ready = true; };
+        loader.BeginLoad();
+        Host.RunUntil(delegate { return ready; });
+
+        Assert.NotNull(loader.GetResource("Creature/SpriteViewRoot"));
+    }
+
     private static bool Loaded(AlbenorBasicResLoader loader, string path)
     {
         try

@@ -69,10 +69,14 @@ public class AlbenorBasicResLoader : IHFUpdateListener, IUpdateListener
    ///开始加载
    public void BeginLoad()
    {
-      // Once ready, a later call raises the event again at once without loading anything.
+      // Once ready, a later call raises the event again at once without loading anything; while
+      // the prefabs still load, the event waits for them.
       if (_resReady)
       {
-         InvokeOnBasicResReady();
+         if (mCurRequest == null)
+         {
+            InvokeOnBasicResReady();
+         }
          return;
       }
       // Registered first so that FrameUpdate can drive the prefab phase once the bundles have
@@ -98,6 +102,8 @@ public class AlbenorBasicResLoader : IHFUpdateListener, IUpdateListener
                      if (!string.IsNullOrEmpty(r.Error))
                      {
                         UnityEngine.Debug.LogWarningFormat("预加载AssetBundle [{0}] 失败.Error：{1}", resData.resName, r.Error);
+                        _loadingCount--;
+                        TrySetResReady();
                         return;
                      }
 
