@@ -127,6 +127,41 @@ public class GVTests : IDisposable
         Assert.Equal("1,0,1", _events[3]);
     }
 
+    private class BusyEngine : GCloudVoice
+    {
+        public int joins;
+
+        public override int JoinTeamRoom(string roomName, int msTimeout)
+        {
+            joins++;
+            return joins < 50 ? 8193 : 0;
+        }
+
+        public override int QuitRoom(string roomName, int msTimeout)
+        {
+            return 0;
+        }
+    }
+
+    [Fact]
+    public void AJoinStillAnsweredAlreadyInARoomIsRetriedOnce()
+    {
+        IGCloudVoice engine = _gv.m_voiceengine;
+        BusyEngine busy = new BusyEngine();
+        _gv.m_voiceengine = busy;
+        try
+        {
+            _gv.OpenTeamRoom();
+        }
+        finally
+        {
+            _gv.m_voiceengine = engine;
+        }
+
+        Assert.Equal(2, busy.joins);
+        Assert.Equal(2, _events.Count);
+    }
+
     [Fact]
     public void MicAndSpeakerButtonsFollowTheSharedRoomTypeAndRole()
     {

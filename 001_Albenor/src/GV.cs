@@ -17,6 +17,8 @@ public class GV
     int mIsMic = 1;
     bool bAutoTeam = true;
     bool bServerAutoTeam = true;
+    // Set while a join answered 8193 is retried, so the retry is made once.
+    bool bRejoining = false;
 
     public const int _TEAM = 0;
     public const int _ANCHOR = 1;
@@ -252,8 +254,7 @@ public class GV
         int ret = m_voiceengine.JoinNationalRoom(mRoomNumber, GCloudVoiceRole.ANCHOR, 15000);
         PrintLog("joinroom ret=" + ret);
 
-        // On return code 8193 the room is quit and the join retried; the retry repeats for as long
-        // as each quit returns 0 and each join returns 8193 again.
+        // On return code 8193 the room is quit and the join retried once.
         if (ret == 8193)
         {
             //已存在  
@@ -264,9 +265,11 @@ public class GV
             }
 
             ret = m_voiceengine.QuitRoom(mRoomNumber, 15000);
-            if (ret == 0)
+            if (ret == 0 && !bRejoining)
             {
+                bRejoining = true;
                 OpenAnchorRoom();
+                bRejoining = false;
             }
         }
 
@@ -295,9 +298,11 @@ public class GV
             }
 
             ret = m_voiceengine.QuitRoom(mRoomNumber, 15000);
-            if (ret == 0)
+            if (ret == 0 && !bRejoining)
             {
+                bRejoining = true;
                 OpenNationalRoom();
+                bRejoining = false;
             }
         }
 
@@ -321,9 +326,11 @@ public class GV
             }
 
             ret = m_voiceengine.QuitRoom(mRoomNumber, 15000);
-            if (ret == 0)
+            if (ret == 0 && !bRejoining)
             {
+                bRejoining = true;
                 OpenTeamRoom();
+                bRejoining = false;
             }
         }
 
