@@ -87,6 +87,23 @@ public class TimerTests
     }
 
     [Fact]
+    public void ARealTimeTimerDoesNotCountItsPause()
+    {
+        Host.Start();
+        AlbenorTimer timer = AlbenorTimer.GenerateTimer(new RealtimeDelta(), new NormalTimeup(), new NormalTimerInterval());
+        timer.StartTimer(1f);
+        Host.Frames(3);
+        float left = timer.LeftTime;
+        timer.Pause();
+        Host.Frames(10);
+        timer.Pause();
+        Host.Frames(1);
+        timer.StopTimer();
+
+        Assert.Equal(left - 0.1f, timer.LeftTime, 3);
+    }
+
+    [Fact]
     public void IntervalTimersFollowTheirPolicies()
     {
         AlbenorTimer endless = AlbenorTimer.GenerateInfinitIntervalTimer();

@@ -136,11 +136,16 @@ public class AlbenorTimer : IHFUpdateListener
     public bool IsPaused { get { return paused; } }
 
     /// <summary>
-    /// Toggles, so a second call resumes.
+    /// Toggles, so a second call resumes. A resume starts the delta policy again, so the paused
+    /// time is not counted.
     /// </summary>
     public void Pause()
     {
         paused = !paused;
+        if (!paused)
+        {
+            mDeltaPolicy.OnTimerStart();
+        }
     }
     
 
@@ -251,6 +256,7 @@ public class NormalTimerInterval:ITimerUpdateHandler
 	public void Setup(float interval)
 	{
 		_interval = interval;
+		_passed = 0;
 	}
 
 	/// <summary>
@@ -285,6 +291,7 @@ public class HighAccurateTimerInterval : ITimerUpdateHandler
     public void Setup(float interval)
     {
         _interval = interval * 10;
+        _passed = 0;
     }
 
     public bool IsTriggered(float delta)
