@@ -34,8 +34,15 @@ public class UIFuncAudioManager : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		// Rebuilds the idle queue from every created player, including any still playing.
-		this._avilableQueue = new Queue<CombatAudioPlayer>(this._playerList);
+		// Rebuilds the idle queue from the created players that are not playing.
+		this._avilableQueue = new Queue<CombatAudioPlayer>();
+		foreach (var p in this._playerList)
+		{
+			if (!this._activePlayerList.Contains(p))
+			{
+				this._avilableQueue.Enqueue(p);
+			}
+		}
 	}
 
 	public float volume
@@ -86,8 +93,7 @@ public class UIFuncAudioManager : MonoBehaviour
 		player.OnPlayComplete += this.HandleOnPlayComplete;
 		player.volume = this._volume;
 		player.Mute = this._mute;
-		// The player is never added to _activePlayerList, so the Remove on completion finds
-		// nothing.
+		this._activePlayerList.Add(player);
 		player.PlayAudio(resId);
 	}
 
