@@ -155,8 +155,9 @@ public class AlbenorGridBase : IEnumerable<AlbenorGridCell>
 			//如果物体已经放到指定位置，仍然调用了该方法，则释放掉当前占用的位置
 			item.ReleaseCells();
             
-			// The item is added again on every successful call, even when it is already listed.
-			_itemList.Add(item);
+			// An item moved within the grid is listed once.
+			if (!_itemList.Contains(item))
+				_itemList.Add(item);
 			item.pos = targetPos;
 			foreach(Vector2 pos in targetAreaList) {
 				//依次占据这些块

@@ -68,14 +68,14 @@ public class AlbenorGridDebug : MonoBehaviour {
 
         if (GUI.Button(new Rect(50, 150, 100, 50), "Place"))
         {
-            if (curItem != null)
+            // The grid comes from Init; it cannot be assigned in the inspector.
+            if (curItem != null && grid != null)
             {
-                // Needs a grid, either from Init or assigned in the inspector.
                 grid.PlaceItem(curItem, targetPos);
             }
             else
             {
-                Debug.LogWarning("Create item first!!");
+                Debug.LogWarning("Init grid and create item first!!");
             }
         }
     }
