@@ -81,6 +81,7 @@ public class ObjectPool : MonoBehaviour
         {
             Destroy(_gameObj);
         }
+        _createdCount -= pool.Count;
         pool.Clear();
     }
 }
