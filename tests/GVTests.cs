@@ -180,6 +180,8 @@ public class GVTests : IDisposable
         share.role = 1;
         _gv.CloseMicBtn_Click();
         Assert.False(Engine.IsMicOpen);
+        _gv.CloseMicBtn_Click();
+        Assert.False(Engine.IsMicOpen);
         Assert.Equal(opens, Engine.MicOpenCount);
         _gv.OpenMicBtn_Click();
         Assert.True(Engine.IsMicOpen);

@@ -380,7 +380,11 @@ public class GV
     public void CloseMicBtn_Click()
     {
         Debug.Log("Close Mic btn click");
-        OpenMicBtn_Click();
+        // The open button toggles, so it is pressed only for an open mic.
+        if (bIsMicOpen)
+        {
+            OpenMicBtn_Click();
+        }
     }
 
     /// <summary>
