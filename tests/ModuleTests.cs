@@ -39,6 +39,7 @@ public class ModuleTests
         {
             RegistUI(new UIRegisttryData(0, "SingleBtnDialog", typeof(TestScreen)));
             RegistUI(new UIRegisttryData(1, "Loading", typeof(TestScreen)));
+            RegistUI(new UIRegisttryData(2, "Missing", typeof(TestScreen)));
         }
     }
 
@@ -136,6 +137,26 @@ public class ModuleTests
         Assert.True(first == null && second == null);
         Assert.NotSame(module, manager.GetModule(ID));
         manager.UnloadModule(ID);
+    }
+
+    [Fact]
+    public void AScreenWhoseViewIsMissingOpensNothingAndTheModuleStillEndsAndStartsAgain()
+    {
+        AlbenorModuleManager manager = Manager();
+        manager.OpenUI(ID, 0);
+        Host.RunUntil(() => manager.IsOpen(ID, 0));
+        TestModule module = TestModule.last;
+        TestScreen first = Screen(0);
+
+        Assert.Null(module.OpenUI(2));
+        Assert.Same(first, Screen(0));
+        Assert.False(manager.IsOpen(ID, 2));
+        manager.UnloadModule(ID);
+        Host.Frames(1);
+        Assert.True(first == null);
+
+        module.Startup();
+        module.Terminate();
     }
 
     [Fact]

@@ -69,10 +69,11 @@ public abstract class AAlbenorModuleBase
         // Re-enabled on every start because Terminate clears it so its forced closes do not
         // trigger a nested unload.
         _canUnload = true;
-        // Startup rebuilds these lists, so OpenUI and CloseUI must not run before Startup or after
-        // Terminate.
+        // Startup rebuilds these lists and the registrations, so OpenUI and CloseUI must not run
+        // before Startup or after Terminate.
         mOpennedUIList = new List<AAlbenorUIBase>();
         mUICache = new ListCache<AAlbenorUIBase>();
+        UIRegist.Clear();
         RegistUIs();
     }
 
@@ -448,8 +449,11 @@ public abstract class AAlbenorModuleBase
             {
                 result = CreateUI(index, config.uiName, config.uiType);
             }
-            // A null result from a failed CreateUI is cached too.
-            mUICache.Cache(index, result);
+            // A null result from a failed CreateUI is not cached, so the next open tries again.
+            if (result != null)
+            {
+                mUICache.Cache(index, result);
+            }
         }
 
         return result;
@@ -530,6 +534,7 @@ public abstract class AAlbenorModuleBase
             if (result == null)
             {
                 Debug.LogError("TryGetUI[" + uiIndex + "] Failed");
+                return null;
             }
 
             // Opening a UI that is already open just refreshes its content and does not show it
