@@ -506,9 +506,9 @@ public abstract class AAlbenorModuleBase
             {
                 return null;
             }
-            // Finds the UI by name substring, because instantiated objects get a "(Clone)" suffix;
-            // an unregistered index throws inside the try block and ends up as null.
-            return mOpennedUIList.Find(x => x.name.Contains(UIRegist[index].uiName));
+            // Finds the UI by the index it was created with, so a name inside another name does not
+            // match.
+            return mOpennedUIList.Find(x => x.UIIndex == index);
         }
         catch (Exception e)
         {
@@ -665,16 +665,18 @@ public abstract class AAlbenorModuleBase
     /// <param name="ui"></param>
     private void HandleOnUIDidEnterForground(AAlbenorUIBase ui)
     {
-        try
+        // A listener that throws is logged and skipped, so the other listeners and OnUIDidUIOpened
+        // still run.
+        foreach (IUIEventListener lis in mUIEventListeners)
         {
-            // Exceptions thrown by listeners are swallowed so OnUIDidUIOpened still fires.
-            foreach (IUIEventListener lis in mUIEventListeners)
+            try
             {
                 lis.OnUIEnterForground(ModuleID, ui.UIIndex);
             }
-        }
-        catch (Exception e)
-        {
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
         }
         if (OnUIDidUIOpened != null)
         {
