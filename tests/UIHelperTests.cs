@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Albenor.Commons.Bundles;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +88,33 @@ public class UIHelperTests
         icon.IconID = 0;
         Assert.Null(sprite.atlas);
         Assert.Equal("", sprite.spriteName);
+    }
+
+    [Fact]
+    public void AnAtlasThatFailedToLoadIsLoadedOnTheNextRequest()
+    {
+        Host.Start();
+        string root = Path.Combine(Host.PersistentDataPath, "atlases");
+        BundleManifest manifest = BundleManifest.Parser("{\"bundles\": [{\"name\": \"ui/7001\", \"extension\": \"unity3d\", \"hash\": \"1\", \"crc\": 0, \"dependencies\": []}]}", null);
+        BundleResources.Create("file:///" + root + "/", manifest, new WWWCompositeBundleLoaderBuilder(false));
+        List<string> loaded = new List<string>();
+        AtlasManager.RequestAtlasDelegate handler = (atlas, id) => loaded.Add(id);
+        AtlasManager.GetInstance().RequestAtlasOkEvent += handler;
+        try
+        {
+            // The atlas's bundle is not there yet, then it is.
+            AtlasManager.GetInstance().RequestAtlas("7001");
+            Host.Frames(3);
+            Directory.CreateDirectory(root);
+            File.WriteAllText(Path.Combine(root, manifest.GetDescription("ui/7001").UniqueFullName), "{\"assets/ui/7001.prefab\": {\"components\": [{\"UIAtlas\": {}}]}}");
+            AtlasManager.GetInstance().RequestAtlas("7001");
+            Host.RunUntil(() => loaded.Contains("7001"));
+        }
+        finally
+        {
+            AtlasManager.GetInstance().RequestAtlasOkEvent -= handler;
+            AlbenorResourceManager.GetInstance().Startup();
+        }
     }
 
     private static AAlbenorUIBase OpenDialog()

@@ -76,6 +76,8 @@ public class AtlasManager
              if (!string.IsNullOrEmpty(r.Error))
             {
                 Debug.LogWarningFormat("加载UI图集 [{0}] 失败.Error：{1}",atlasResId, result.Error);
+                // No longer pending, so the next request for this atlas loads it again.
+                _requestList.Remove(atlasResId);
                 return;
             }
 
