@@ -82,7 +82,7 @@ public class WidgetTests
         data.widgetList[2].OnInputCommit = "OnCommit";
         UIPopupList popup = Child(view, data, AlbenorUIWidgetType.PopupList, "popup", typeof(UIPopupList)).GetComponent<UIPopupList>();
         data.widgetList[3].OnValueChange = "OnPick";
-        UIProgressBar bar = Child(view, data, AlbenorUIWidgetType.ProgressBar, "bar", typeof(UIProgressBar)).GetComponent<UIProgressBar>();
+        UISlider bar = Child(view, data, AlbenorUIWidgetType.ProgressBar, "bar", typeof(UISlider)).GetComponent<UISlider>();
         data.widgetList[4].OnValueChange = "OnBar";
         data.widgetList[4].OnPbDrageComplete = "OnDragged";
         UILabel label = Child(view, data, AlbenorUIWidgetType.Lable, "label", typeof(UILabel)).GetComponent<UILabel>();
@@ -106,11 +106,14 @@ public class WidgetTests
         input.value = "text";
         input.Submit();
         popup.value = "b";
+        // Dragged through two values, the bar reports each and the end of the drag once.
         bar.value = 0.5f;
+        bar.value = 0.75f;
+        bar.SendMessage("OnPress", false);
         ((LableWidget)owner.widgets[5]).Text = "shown";
         ((SpriteWidget)owner.widgets[6]).SpriteName = "icon";
         ((FilledSpriteWidget)owner.widgets[7]).Amount = 0.25f;
-        Assert.Equal(new string[] { "press", "toggle True", "edit", "commit", "pick", "bar", "dragged" }, owner.calls.ToArray());
+        Assert.Equal(new string[] { "press", "toggle True", "edit", "commit", "pick", "bar", "bar", "dragged" }, owner.calls.ToArray());
         Assert.Equal("shown", label.text);
         Assert.Equal("icon", sprite.spriteName);
         Assert.Equal(0.25f, filled.fillAmount);
@@ -121,8 +124,9 @@ public class WidgetTests
         input.Submit();
         popup.value = "c";
         bar.value = 1f;
+        bar.SendMessage("OnPress", false);
         Host.Frames(1);
-        Assert.Equal(7, owner.calls.Count);
+        Assert.Equal(8, owner.calls.Count);
         Assert.Equal(0, wrap.transform.childCount);
         Assert.Null(wrap.GetComponent<SUIWrapContainer>());
         UnityEngine.Object.Destroy(view);

@@ -32,17 +32,22 @@ public class SUIProgressBarWidget : ProgressBarWidget {
             progressbar.onChange.Add(new EventDelegate(owner, data.OnValueChange));
         }
 
-        // The drag-complete handler is also added to onChange, so it runs on every value change as
-        // well.
+        // The drag-complete handler runs once, when the player has finished dragging the bar.
         if (!string.IsNullOrEmpty(data.OnPbDrageComplete))
         {
-            progressbar.onChange.Add(new EventDelegate(owner, data.OnPbDrageComplete));
+            EventDelegate dragComplete = new EventDelegate(owner, data.OnPbDrageComplete);
+            progressbar.onDragFinished = delegate { dragComplete.Execute(); };
         }
     }
 
     public override void Release()
     {
-        // Both handlers share onChange, so a single Clear removes both.
+        // A widget whose setup failed has no bar to release.
+        if (progressbar == null)
+        {
+            return;
+        }
         progressbar.onChange.Clear();
+        progressbar.onDragFinished = null;
     }
 }

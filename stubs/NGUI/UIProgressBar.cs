@@ -1,13 +1,20 @@
 // Stand-in for NGUI's UIProgressBar: keeps a value from 0 to 1 and runs onChange, with
-// UIProgressBar.current set to it, when the value changes.
+// UIProgressBar.current set to it, when the value changes; onDragFinished is raised by the bar that
+// the player drags when the drag ends.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
+    public delegate void OnDragFinished();
+
     public static UIProgressBar current;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [NonSerialized]
+    public OnDragFinished onDragFinished;
 
     [SerializeField]
     protected float mValue = 1f;
