@@ -441,7 +441,7 @@ public class UIHelperTests
     public void ColoursComeFromTheirTablesAndGreyingTintsAWidget()
     {
         Assert.Equal("[80ff95]", ColorUtils.GetColorStr(ColorUtils.ITEM_NAME_GREEN));
-        Assert.Equal("F6C436", ColorUtils.GetColorStr(99));
+        Assert.Equal("[F6C436]", ColorUtils.GetColorStr(99));
         Assert.Equal(ColorUtils.GetColor(0xff, 0xd1, 0x3a), ColorUtils.GetColor(ColorUtils.SKILL_DAMAGE));
         Assert.Equal(Color.white, ColorUtils.GetColor(ColorUtils.OUTLINE));
         UISprite sprite = Child(null, "grey", typeof(UISprite)).GetComponent<UISprite>();

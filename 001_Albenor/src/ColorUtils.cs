@@ -136,8 +136,8 @@ public class ColorUtils
     }
 
 	/// <summary>
-	/// A missing id returns a bare hex string without the brackets of the table entries, so it is
-	/// not read as NGUI color markup.
+	/// A missing id returns the default colour as NGUI color markup, in brackets like the table
+	/// entries.
 	/// </summary>
 	public static string GetColorStr(short colorId)
 	{
@@ -147,7 +147,7 @@ public class ColorUtils
 		}
 		else
 		{
-			return "F6C436"; // if not found, return default color
+			return "[F6C436]"; // if not found, return default color
 		}
 	}
 

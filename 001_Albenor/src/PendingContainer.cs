@@ -32,6 +32,7 @@ public class PendingContainer : IPending {
     }
 
     public void RemovePending(IPending pending) {
+        pending.OnPendingStateChange -= HandleOnPendingStateChange;
         _childPendingList.Remove(pending);
         RefreshPending();
     }

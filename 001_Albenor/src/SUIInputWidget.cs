@@ -27,6 +27,11 @@ public class SUIInputWidget : InputWidget
 
     public override void Release()
     {
+        // A widget whose setup failed has no input to release.
+        if (textInput == null)
+        {
+            return;
+        }
         // Clears both lists, including delegates not added here.
         textInput.onSubmit.Clear();
         textInput.onChange.Clear();

@@ -99,6 +99,8 @@ public class UI2DLayer : MonoBehaviour
 		set
 		{
 			this.baseDepth = value;
+			// The UIs already in the layer take their depths from the new base.
+			this._isDirty = true;
 		}
 	}
 
