@@ -313,6 +313,8 @@ public class UIHelperTests
         second.gameObject.SendMessage("OnClick");
         Host.Frames(1);
         Assert.Equal("b:2", picked);
+        Assert.Equal("b", popup.value);
+        Assert.Equal(2, popup.data);
         Assert.False(popup.backGround.gameObject.activeSelf);
         Assert.Null(go.transform.Find("2"));
     }

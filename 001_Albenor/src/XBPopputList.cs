@@ -8,6 +8,7 @@ public class XBPopputList : MonoBehaviour {
     private UIGrid m_Grid;
     public GameObject item;
     private GameObject mSelection;
+    private int mSelectionIndex = -1;
     public UISprite backGround;
     private List<string> content = new List<string>();
     private List<object> datas = new List<object>();
@@ -17,15 +18,15 @@ public class XBPopputList : MonoBehaviour {
     public object data { get 
     {
         // items, content and datas share one index, because Show creates the copies in content
-        // order.
-        int index = items.IndexOf(mSelection);
+        // order; the clicked copy's index is kept, since Close destroys the copies.
+        int index = mSelectionIndex;
         return index > -1 && index < datas.Count ? datas[index] : null; 
     } }
     public string value
     {
         get
         {
-            int index = items.IndexOf(mSelection);
+            int index = mSelectionIndex;
             return index > -1 && index < content.Count ? content[index] : null; 
         }
     }
@@ -40,6 +41,7 @@ public class XBPopputList : MonoBehaviour {
         // afresh.
         datas.Clear();
         content.Clear();
+        mSelectionIndex = -1;
         m_Grid = GetComponent<UIGrid>();
         // The template item also acts as the toggle button. It is named "0", while the shown
         // copies are numbered from 1.
@@ -109,6 +111,7 @@ public class XBPopputList : MonoBehaviour {
     void OnItemClick(GameObject go) 
     {
         mSelection = go;
+        mSelectionIndex = items.IndexOf(go);
         if (ItemClickCallBack != null)
         {
             ItemClickCallBack(go);
