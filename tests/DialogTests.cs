@@ -93,7 +93,7 @@ public class DialogTests
     {
         AlertHelper.InitAlert(7);
         AlertHelper.SetAlertTitle("Three");
-        AlertHelper.SetAlertButtonPositive("A", Callback("a"));
+        AlertHelper.SetAlertButtonPositive("A", null);
         AlertHelper.SetAlertButtonNeutrual("B", Callback("b"));
         AlertHelper.SetAlertButtonNegative("C", Callback("c"));
         AlertHelper.ShowAlert();
@@ -101,6 +101,8 @@ public class DialogTests
         Assert.Equal("B", Text(three, "neutrual/neutrual_text"));
         Click(three, "neutrual");
         Click(three, "negtive");
+        // The button given no callback runs none.
+        three.GetComponent<ThreeBtnDialogUI>().OnPositiveClick();
         Assert.Equal(new string[] { "b:7", "c:7" }, mCalls.ToArray());
         Assert.True(Manager().IsOpen(Dialogs, (int)AlertModuleUIs.ThreeBtnUI));
         Manager().CloseUI(Dialogs, (int)AlertModuleUIs.ThreeBtnUI);

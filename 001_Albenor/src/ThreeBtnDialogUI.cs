@@ -56,6 +56,11 @@ public class ThreeBtnDialogUI : ADialogUIBase
             {
                 mTitle.Text = mAlertData.title;
             }
+            else
+            {
+                // The title is cleared, so an earlier dialog's title never shows through.
+                mTitle.Text = string.Empty;
+            }
 
             if (!string.IsNullOrEmpty(mAlertData.content))
             {
@@ -150,9 +155,9 @@ public class ThreeBtnDialogUI : ADialogUIBase
     /// </summary>
     public void OnPositiveClick()
     {
-        // Unlike the one- and two-button dialogs, these handlers do not null-check the callback
-        // and do not close the dialog. A missing callback throws.
-        if (AlertDataReady())
+        // Unlike the one- and two-button dialogs, these handlers do not close the dialog. A
+        // missing callback is skipped.
+        if (AlertDataReady() && mAlertData.OnBtnPositive != null)
         {
             mAlertData.OnBtnPositive(mAlertData.Data);
         }
@@ -163,7 +168,7 @@ public class ThreeBtnDialogUI : ADialogUIBase
     /// </summary>
     public void OnNegtiveClick()
     {
-        if (AlertDataReady())
+        if (AlertDataReady() && mAlertData.OnBtnNegtive != null)
         {
             mAlertData.OnBtnNegtive(mAlertData.Data);
         }
@@ -174,7 +179,7 @@ public class ThreeBtnDialogUI : ADialogUIBase
     /// </summary>
     public void OnNeutrualClick()
     {
-        if (AlertDataReady())
+        if (AlertDataReady() && mAlertData.OnBtnNeutrual != null)
         {
             mAlertData.OnBtnNeutrual(mAlertData.Data);
         }
