@@ -94,19 +94,19 @@ public class UIHelperTests
     public void AnAtlasThatFailedToLoadIsLoadedOnTheNextRequest()
     {
         Host.Start();
-        string root = Path.Combine(Host.PersistentDataPath, "atlases");
-        BundleManifest manifest = BundleManifest.Parser("{\"bundles\": [{\"name\": \"ui/7001\", \"extension\": \"unity3d\", \"hash\": \"1\", \"crc\": 0, \"dependencies\": []}]}", null);
-        BundleResources.Create("file:///" + root + "/", manifest, new WWWCompositeBundleLoaderBuilder(false));
         List<string> loaded = new List<string>();
         AtlasManager.RequestAtlasDelegate handler = (atlas, id) => loaded.Add(id);
         AtlasManager.GetInstance().RequestAtlasOkEvent += handler;
         try
         {
-            // The atlas's bundle is not there yet, then it is.
+            // Atlas 7001 is in no bundle at first, then a bundle brings it.
             AtlasManager.GetInstance().RequestAtlas("7001");
-            Host.Frames(3);
+            Host.Frames(1);
+            string root = Path.Combine(Host.PersistentDataPath, "atlases");
+            BundleManifest manifest = BundleManifest.Parser("{\"bundles\": [{\"name\": \"ui/7001\", \"extension\": \"unity3d\", \"hash\": \"1\", \"crc\": 0, \"dependencies\": []}]}", null);
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, manifest.GetDescription("ui/7001").UniqueFullName), "{\"assets/ui/7001.prefab\": {\"components\": [{\"UIAtlas\": {}}]}}");
+            BundleResources.Create("file:///" + root + "/", manifest, new WWWCompositeBundleLoaderBuilder(false));
             AtlasManager.GetInstance().RequestAtlas("7001");
             Host.RunUntil(() => loaded.Contains("7001"));
         }
