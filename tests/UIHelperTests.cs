@@ -409,7 +409,10 @@ public class UIHelperTests
             pin.offsetX = 10;
             pin.offsetY = 20;
             pin.GetComponent<UIWidget>().SetDimensions(100, 50);
+            // Without a widget there is nothing to pin, so the helper turns itself off.
+            NGUIRootAnchorHelper bare = Child(null, "bare", typeof(NGUIRootAnchorHelper)).GetComponent<NGUIRootAnchorHelper>();
             Host.Frames(1);
+            Assert.False(bare.enabled);
             // The screen is 1440x720 UI units; the 1280x720 art grows to its width, plus 2.
             Assert.Equal(1442, background.width);
             Assert.Equal(812, background.height);

@@ -40,8 +40,12 @@ public class NGUIRootAnchorHelper : MonoBehaviour
     public void Start()
     {
         // NGUI anchors on this widget are only recomputed on enable, so per-frame anchor updates
-        // do not override the offsets set here.
-        GetComponent<UIWidget>().updateAnchors = UIRect.AnchorUpdate.OnEnable;
+        // do not override the offsets set here. An object without its own widget has none to set.
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null)
+        {
+            widget.updateAnchors = UIRect.AnchorUpdate.OnEnable;
+        }
         if (root == null)
         {
             root = AlbenorGUIManager.GetInstance().GetComponent<UIRoot>();
