@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using Albenor.Commons.Bundles;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +42,19 @@ public class ModuleTests
             RegistUI(new UIRegisttryData(0, "SingleBtnDialog", typeof(TestScreen)));
             RegistUI(new UIRegisttryData(1, "Loading", typeof(TestScreen)));
             RegistUI(new UIRegisttryData(2, "Missing", typeof(TestScreen)));
+        }
+    }
+
+    private class LateModule : TestModule
+    {
+        public override int ModuleID
+        {
+            get { return ID + 1; }
+        }
+
+        public override string ModuleName
+        {
+            get { return "Late"; }
         }
     }
 
@@ -157,6 +172,33 @@ public class ModuleTests
 
         module.Startup();
         module.Terminate();
+    }
+
+    [Fact]
+    public void AModuleWhoseBundleFailedToLoadLoadsItForItsNextCommand()
+    {
+        AlbenorModuleManager manager = Manager();
+        AlbenorModuleFactory.GetInstance().RegistModule(new ModuleRegistry(ID + 1, typeof(LateModule)));
+        string root = Path.Combine(Host.PersistentDataPath, "late");
+        BundleManifest manifest = BundleManifest.Parser("{\"bundles\": [{\"name\": \"ui/late\", \"extension\": \"unity3d\", \"hash\": \"1\", \"crc\": 0, \"dependencies\": []}]}", null);
+        BundleResources.Create("file:///" + root + "/", manifest, new WWWCompositeBundleLoaderBuilder(false));
+        try
+        {
+            // The file of bundle ui/late is missing at first, then it is there.
+            int loads = 0;
+            manager.GetModule(ID + 1).moduleLoadCompleteEvt += id => loads++;
+            manager.OpenUI(ID + 1, 0);
+            Host.RunUntil(() => loads == 1);
+            Directory.CreateDirectory(root);
+            File.WriteAllText(Path.Combine(root, manifest.GetDescription("ui/late").UniqueFullName), "{\"assets/ui/late/SingleBtnDialog.prefab\": {}}");
+            manager.OpenUI(ID + 1, 0);
+            Host.RunUntil(() => manager.IsOpen(ID + 1, 0));
+        }
+        finally
+        {
+            manager.UnloadModule(ID + 1);
+            AlbenorResourceManager.GetInstance().Startup();
+        }
     }
 
     [Fact]

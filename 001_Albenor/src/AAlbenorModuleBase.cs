@@ -333,7 +333,7 @@ public abstract class AAlbenorModuleBase
     protected void TryLoadUIRes()
     {
         // Stops a second load from starting while one is running; result stays set until
-        // Terminate.
+        // Terminate, or until the load fails.
         if (result == null)
         {
             result = BundleResources.GetResources().LoadAssetBundle(AlbenorResType.UI + "/" + ModuleName);
@@ -346,6 +346,16 @@ public abstract class AAlbenorModuleBase
                         _resData.Dispose();
                     }
                     _resData = r.Result;
+                    // A failed load is released, so that the next command starts it again.
+                    if (!string.IsNullOrEmpty(r.Error))
+                    {
+                        if (_resData != null)
+                        {
+                            _resData.Dispose();
+                        }
+                        _resData = null;
+                        result = null;
+                    }
                     // Queued commands are not run here; the handler of this event has to call
                     // TryProcessCached.
                     if (moduleLoadCompleteEvt != null)
