@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Albenor.Commons.Bundles;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +88,33 @@ public class UIHelperTests
         icon.IconID = 0;
         Assert.Null(sprite.atlas);
         Assert.Equal("", sprite.spriteName);
+    }
+
+    [Fact]
+    public void AnAtlasThatFailedToLoadIsLoadedOnTheNextRequest()
+    {
+        Host.Start();
+        List<string> loaded = new List<string>();
+        AtlasManager.RequestAtlasDelegate handler = (atlas, id) => loaded.Add(id);
+        AtlasManager.GetInstance().RequestAtlasOkEvent += handler;
+        try
+        {
+            // Atlas 7001 is in no bundle at first, then a bundle brings it.
+            AtlasManager.GetInstance().RequestAtlas("7001");
+            Host.Frames(1);
+            string root = Path.Combine(Host.PersistentDataPath, "atlases");
+            BundleManifest manifest = BundleManifest.Parser("{\"bundles\": [{\"name\": \"ui/7001\", \"extension\": \"unity3d\", \"hash\": \"1\", \"crc\": 0, \"dependencies\": []}]}", null);
+            Directory.CreateDirectory(root);
+            File.WriteAllText(Path.Combine(root, manifest.GetDescription("ui/7001").UniqueFullName), "{\"assets/ui/7001.prefab\": {\"components\": [{\"UIAtlas\": {}}]}}");
+            BundleResources.Create("file:///" + root + "/", manifest, new WWWCompositeBundleLoaderBuilder(false));
+            AtlasManager.GetInstance().RequestAtlas("7001");
+            Host.RunUntil(() => loaded.Contains("7001"));
+        }
+        finally
+        {
+            AtlasManager.GetInstance().RequestAtlasOkEvent -= handler;
+            AlbenorResourceManager.GetInstance().Startup();
+        }
     }
 
     private static AAlbenorUIBase OpenDialog()
@@ -284,6 +313,8 @@ public class UIHelperTests
         second.gameObject.SendMessage("OnClick");
         Host.Frames(1);
         Assert.Equal("b:2", picked);
+        Assert.Equal("b", popup.value);
+        Assert.Equal(2, popup.data);
         Assert.False(popup.backGround.gameObject.activeSelf);
         Assert.Null(go.transform.Find("2"));
     }
@@ -378,7 +409,10 @@ public class UIHelperTests
             pin.offsetX = 10;
             pin.offsetY = 20;
             pin.GetComponent<UIWidget>().SetDimensions(100, 50);
+            // Without a widget there is nothing to pin, so the helper turns itself off.
+            NGUIRootAnchorHelper bare = Child(null, "bare", typeof(NGUIRootAnchorHelper)).GetComponent<NGUIRootAnchorHelper>();
             Host.Frames(1);
+            Assert.False(bare.enabled);
             // The screen is 1440x720 UI units; the 1280x720 art grows to its width, plus 2.
             Assert.Equal(1442, background.width);
             Assert.Equal(812, background.height);
@@ -412,7 +446,7 @@ public class UIHelperTests
     public void ColoursComeFromTheirTablesAndGreyingTintsAWidget()
     {
         Assert.Equal("[80ff95]", ColorUtils.GetColorStr(ColorUtils.ITEM_NAME_GREEN));
-        Assert.Equal("F6C436", ColorUtils.GetColorStr(99));
+        Assert.Equal("[F6C436]", ColorUtils.GetColorStr(99));
         Assert.Equal(ColorUtils.GetColor(0xff, 0xd1, 0x3a), ColorUtils.GetColor(ColorUtils.SKILL_DAMAGE));
         Assert.Equal(Color.white, ColorUtils.GetColor(ColorUtils.OUTLINE));
         UISprite sprite = Child(null, "grey", typeof(UISprite)).GetComponent<UISprite>();

@@ -69,10 +69,11 @@ public abstract class AAlbenorModuleBase
         // Re-enabled on every start because Terminate clears it so its forced closes do not
         // trigger a nested unload.
         _canUnload = true;
-        // Startup rebuilds these lists, so OpenUI and CloseUI must not run before Startup or after
-        // Terminate.
+        // Startup rebuilds these lists and the registrations, so OpenUI and CloseUI must not run
+        // before Startup or after Terminate.
         mOpennedUIList = new List<AAlbenorUIBase>();
         mUICache = new ListCache<AAlbenorUIBase>();
+        UIRegist.Clear();
         RegistUIs();
     }
 
@@ -332,7 +333,7 @@ public abstract class AAlbenorModuleBase
     protected void TryLoadUIRes()
     {
         // Stops a second load from starting while one is running; result stays set until
-        // Terminate.
+        // Terminate, or until the load fails.
         if (result == null)
         {
             result = BundleResources.GetResources().LoadAssetBundle(AlbenorResType.UI + "/" + ModuleName);
@@ -345,6 +346,16 @@ public abstract class AAlbenorModuleBase
                         _resData.Dispose();
                     }
                     _resData = r.Result;
+                    // A failed load is released, so that the next command starts it again.
+                    if (!string.IsNullOrEmpty(r.Error))
+                    {
+                        if (_resData != null)
+                        {
+                            _resData.Dispose();
+                        }
+                        _resData = null;
+                        result = null;
+                    }
                     // Queued commands are not run here; the handler of this event has to call
                     // TryProcessCached.
                     if (moduleLoadCompleteEvt != null)
@@ -448,8 +459,11 @@ public abstract class AAlbenorModuleBase
             {
                 result = CreateUI(index, config.uiName, config.uiType);
             }
-            // A null result from a failed CreateUI is cached too.
-            mUICache.Cache(index, result);
+            // A null result from a failed CreateUI is not cached, so the next open tries again.
+            if (result != null)
+            {
+                mUICache.Cache(index, result);
+            }
         }
 
         return result;
@@ -502,9 +516,9 @@ public abstract class AAlbenorModuleBase
             {
                 return null;
             }
-            // Finds the UI by name substring, because instantiated objects get a "(Clone)" suffix;
-            // an unregistered index throws inside the try block and ends up as null.
-            return mOpennedUIList.Find(x => x.name.Contains(UIRegist[index].uiName));
+            // Finds the UI by the index it was created with, so a name inside another name does not
+            // match.
+            return mOpennedUIList.Find(x => x.UIIndex == index);
         }
         catch (Exception e)
         {
@@ -530,6 +544,7 @@ public abstract class AAlbenorModuleBase
             if (result == null)
             {
                 Debug.LogError("TryGetUI[" + uiIndex + "] Failed");
+                return null;
             }
 
             // Opening a UI that is already open just refreshes its content and does not show it
@@ -660,16 +675,18 @@ public abstract class AAlbenorModuleBase
     /// <param name="ui"></param>
     private void HandleOnUIDidEnterForground(AAlbenorUIBase ui)
     {
-        try
+        // A listener that throws is logged and skipped, so the other listeners and OnUIDidUIOpened
+        // still run.
+        foreach (IUIEventListener lis in mUIEventListeners)
         {
-            // Exceptions thrown by listeners are swallowed so OnUIDidUIOpened still fires.
-            foreach (IUIEventListener lis in mUIEventListeners)
+            try
             {
                 lis.OnUIEnterForground(ModuleID, ui.UIIndex);
             }
-        }
-        catch (Exception e)
-        {
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
         }
         if (OnUIDidUIOpened != null)
         {
