@@ -23,6 +23,8 @@ public class HttpClientTests
     /// <summary>
     /// A service on 127.0.0.1 that checks the sign of each form with its key and answers JSON:
     /// code 0 with the name and level it was sent, or code 1 with status 403 when the sign is wrong.
+    /// The sign covers the decoded form; a chunked server sends its answers without a length.
+    /// The refusal may be set to another body.
     /// </summary>
     private sealed class SignServer
     {
@@ -31,6 +33,8 @@ public class HttpClientTests
         public readonly List<string> paths = new List<string>();
         public readonly string host;
         public string language;
+        public bool chunked;
+        public string refusal = "{\"code\":1}";
 
         public SignServer(string key)
         {
@@ -63,11 +67,11 @@ public class HttpClientTests
                     foreach (string pair in body.Split('&'))
                     {
                         int eq = pair.IndexOf('=');
-                        form[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+                        form[pair.Substring(0, eq)] = WebUtility.UrlDecode(pair.Substring(eq + 1));
                     }
-                    string signed = body.Substring(0, body.IndexOf("&sign=")) + "&key=" + _key;
+                    string signed = WebUtility.UrlDecode(body.Substring(0, body.IndexOf("&sign="))) + "&key=" + _key;
                     string sign = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(signed))).ToLower();
-                    string reply = "{\"code\":1}";
+                    string reply = refusal;
                     if (sign == form["sign"])
                     {
                         JsonElement data = JsonDocument.Parse(form["data"]).RootElement;
@@ -78,7 +82,11 @@ public class HttpClientTests
                         context.Response.StatusCode = 403;
                     }
                     byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                    context.Response.ContentLength64 = bytes.Length;
+                    context.Response.SendChunked = chunked;
+                    if (!chunked)
+                    {
+                        context.Response.ContentLength64 = bytes.Length;
+                    }
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 }
@@ -141,6 +149,82 @@ public class HttpClientTests
             Assert.Equal(1, refused.Result.code);
             Assert.False(string.IsNullOrEmpty(down.Error));
             Assert.Null(down.Result);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Theory]
+    [InlineData("a%2Bb", false)]
+    [InlineData("albenor", true)]
+    public void PostCarriesAnyTextAndReadsAReplyOfUnknownLength(string name, bool chunked)
+    {
+        Host.Start();
+        SignServer server = new SignServer("secret");
+        server.chunked = chunked;
+        try
+        {
+            Dictionary<string, object> fields = new Dictionary<string, object>();
+            fields["name"] = name;
+            fields["level"] = 5;
+            IAsyncResult<Reply> result = new AsyncHttpClient(new string[] { server.host }, 7, 3, "secret").Post<Reply>(1003, fields);
+            Host.RunUntil(delegate { return result.IsDone; });
+
+            Assert.Null(result.Error);
+            Assert.Equal(0, result.Result.code);
+            Assert.Equal(name, result.Result.name);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void PostsRunningTogetherAreEachSignedRight()
+    {
+        Host.Start();
+        SignServer server = new SignServer("secret");
+        try
+        {
+            AsyncHttpClient client = new AsyncHttpClient(new string[] { server.host }, 7, 3, "secret");
+            Dictionary<string, object> fields = new Dictionary<string, object>();
+            fields["name"] = new string('n', 1000000);
+            fields["level"] = 5;
+            List<IAsyncResult<Reply>> results = new List<IAsyncResult<Reply>>();
+            for (int i = 0; i < 3; i++)
+            {
+                results.Add(client.Post<Reply>(1004, fields));
+            }
+            Host.RunUntil(delegate { return results.TrueForAll(delegate(IAsyncResult<Reply> r) { return r.IsDone; }); });
+
+            foreach (IAsyncResult<Reply> result in results)
+            {
+                Assert.Null(result.Error);
+                Assert.Equal(0, result.Result.code);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void AnErrorPageThatIsNotJsonIsAnError()
+    {
+        Host.Start();
+        SignServer server = new SignServer("secret");
+        server.refusal = "<html>Forbidden</html>";
+        try
+        {
+            IAsyncResult<Reply> result = new AsyncHttpClient(new string[] { server.host }, 7, 3, "other").Post<Reply>(1005, null);
+            Host.RunUntil(delegate { return result.IsDone; });
+
+            Assert.False(string.IsNullOrEmpty(result.Error));
+            Assert.Null(result.Result);
         }
         finally
         {

@@ -58,9 +58,13 @@ namespace Albenor
 		{
 			string data = parameters != null ? SimpleJson.SimpleJson.SerializeObject(parameters) : String.Empty;
 			String args = String.Format("commandId={0}&appId={1}&channelId={2}&data={3}&key={4}", commandId, appId, channelId, data, signKey);
-			String sign = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(args)))
+			String sign;
+			lock (md5)
+			{
+				sign = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(args)))
 						.Replace("-", String.Empty).ToLower();
-			return String.Format("commandId={0}&appId={1}&channelId={2}&data={3}&sign={4}", commandId, appId, channelId, data, sign);
+			}
+			return String.Format("commandId={0}&appId={1}&channelId={2}&data={3}&sign={4}", commandId, appId, channelId, Uri.EscapeDataString(data), sign);
 		}
 
 		protected String GetUrl(int commandId, int index)
@@ -70,7 +74,7 @@ namespace Albenor
 
 		protected String ReadJson(WebResponse response)
 		{
-			if (response == null || response.ContentLength <= 0)
+			if (response == null || response.ContentLength == 0)
 			{
 				return String.Empty;
 			}
@@ -78,7 +82,7 @@ namespace Albenor
 			using (MemoryStream body = new MemoryStream())
 			{
 				byte[] chunk = new byte[8192];
-				long remaining = response.ContentLength;
+				long remaining = response.ContentLength < 0 ? long.MaxValue : response.ContentLength;
 				int read;
 				while (remaining > 0 && (read = stream.Read(chunk, 0, (int)Math.Min(chunk.Length, remaining))) > 0)
 				{
@@ -150,9 +154,21 @@ namespace Albenor
 				catch (WebException ex)
 				{
 					string json = ReadJson(ex.Response);
+					if (ex.Response != null)
+					{
+						ex.Response.Close();
+					}
 					if (!String.IsNullOrEmpty(json))
 					{
-						httpState.Result = decoder.Decode(json);
+						try
+						{
+							httpState.Result = decoder.Decode(json);
+						}
+						catch (Exception)
+						{
+							httpState.Result = default(T);
+							httpState.Error = String.IsNullOrEmpty(ex.Message) ? "WebException" : ex.Message;
+						}
 					}
 					else
 					{
