@@ -315,10 +315,12 @@ public class NetworkTests
     }
 
     [Theory]
-    [InlineData(NetworkType.HttpMessage)]
-    [InlineData(NetworkType.WWWMessage)]
-    public void HttpAndWWWPostTheCommandAndPayloadAndReadTheReply(NetworkType type)
+    [InlineData(NetworkType.HttpMessage, 21)]
+    [InlineData(NetworkType.WWWMessage, 21)]
+    [InlineData(NetworkType.HttpMessage, 100)]
+    public void HttpAndWWWPostTheCommandAndPayloadAndReadTheReply(NetworkType type, int number)
     {
+        // Twice 100 is the byte 200, which is no UTF-8 text: the reply is read as bytes.
         int command = 0;
         HttpServer server = new HttpServer(delegate(byte[] body)
         {
@@ -342,13 +344,13 @@ public class NetworkTests
         {
             network.Connect(server.url);
             CustomBufMessage message = (CustomBufMessage)network.GetMessage(300);
-            message.writeInt(21);
+            message.writeInt(number);
             message.writeUTF("héllo");
             network.SendMessage(message);
             Host.RunUntil(delegate { return text != null; });
 
             Assert.Equal(300, command);
-            Assert.Equal(42, value);
+            Assert.Equal(number * 2, value);
             Assert.Equal("HÉLLO", text);
         }
         finally

@@ -93,23 +93,32 @@ public class HttpMessage : CustomBufMessage
 
     private void GetRequestStreamCallback(IAsyncResult asynchronousResult)
     {
-        HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
-        Stream postStream = request.EndGetRequestStream(asynchronousResult);
+        try
+        {
+            HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
+            using (Stream postStream = request.EndGetRequestStream(asynchronousResult))
+            {
+                List<byte> totalSendBytes = new List<byte>();
 
-        List<byte> totalSendBytes = new List<byte>();
+                byte[] realBuf = new byte[BuffIndex];
+                Array.ConstrainedCopy(Buffer, 0, realBuf, 0, BuffIndex);
 
-        byte[] realBuf = new byte[BuffIndex];
-        Array.ConstrainedCopy(Buffer, 0, realBuf, 0, BuffIndex);
+                totalSendBytes.Add((byte)((commandId & 0xFF00) >> 8));
+                totalSendBytes.Add((byte)((commandId & 0X00FF)));
+                totalSendBytes.AddRange(realBuf);
 
-        totalSendBytes.Add((byte)((commandId & 0xFF00) >> 8));
-        totalSendBytes.Add((byte)((commandId & 0X00FF)));
-        totalSendBytes.AddRange(realBuf);
+                postStream.Write(totalSendBytes.ToArray(), 0, totalSendBytes.Count);
+                postStream.Close();
+            }
 
-        postStream.Write(totalSendBytes.ToArray(), 0, totalSendBytes.Count);
-        postStream.Close();
-
-        IAsyncResult r = (IAsyncResult)hwreq.BeginGetResponse(new AsyncCallback(ResponseCallback), hwreq);
-        ThreadPool.RegisterWaitForSingleObject(r.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), hwreq, 5000, true);
+            IAsyncResult r = (IAsyncResult)hwreq.BeginGetResponse(new AsyncCallback(ResponseCallback), hwreq);
+            ThreadPool.RegisterWaitForSingleObject(r.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), hwreq, 5000, true);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.ToString());
+            _httpEx = e;
+        }
     }
 
     private void ResponseCallback(IAsyncResult ar)
@@ -118,16 +127,15 @@ public class HttpMessage : CustomBufMessage
         try
         {
             HttpWebRequest request = (HttpWebRequest)ar.AsyncState;
-            HttpWebResponse response = request.EndGetResponse(ar) as HttpWebResponse;
-            Stream streamResponse = response.GetResponseStream();
-            StreamReader streamRead = new StreamReader(streamResponse, Encoding.UTF8);
-            string responseContent = streamRead.ReadToEnd();
+            using (HttpWebResponse response = request.EndGetResponse(ar) as HttpWebResponse)
+            using (Stream streamResponse = response.GetResponseStream())
+            {
+                MemoryStream responseContent = new MemoryStream();
+                streamResponse.CopyTo(responseContent);
 
-            byte[] bsz = Encoding.UTF8.GetBytes(responseContent);
-            SetBuffer(bsz);
-
-            response.Close();
-            streamResponse.Close();
+                byte[] bsz = responseContent.ToArray();
+                SetBuffer(bsz);
+            }
         }
         catch (Exception e)
         {

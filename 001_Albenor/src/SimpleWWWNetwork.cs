@@ -82,7 +82,7 @@ public class SimpleWWWNetwork : AbstractNetwork {
 		if (errorMessageList.Count > 0) {
 			foreach (SimpleWWWMessage m in errorMessageList) {
 				Debug.LogError (m.ErrorInfo);
-				WWWRequest.Remove (m);
+				RecycleMessage (m);
 			}
 			
 			errorMessageList.Clear ();

@@ -75,7 +75,7 @@ public class WWWNetwork : AbstractNetwork {
 		if (errorMessageList.Count > 0) {
 			foreach (WWWMessage m in errorMessageList) {
 				Debug.LogError (m.ErrorInfo);
-				WWWRequest.Remove (m);
+				RecycleMessage (m);
 			}
 			
 			errorMessageList.Clear ();
