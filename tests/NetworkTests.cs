@@ -167,9 +167,13 @@ public class NetworkTests
         Assert.Same(first, network.GetMessage(9));
     }
 
-    [Fact]
-    public void TcpSendsItsFrameAndReadsTheReplyWithCommandSessionAndPayload()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(8000)]
+    public void TcpSendsItsFrameAndReadsTheReplyWithCommandSessionAndPayload(int repeat)
     {
+        // 8000 times the text makes a body of over 32 KB each way.
+        string sent = new StringBuilder().Insert(0, "héllo", repeat).ToString();
         int seenHead = 0;
         TcpServer server = new TcpServer(delegate(Socket client)
         {
@@ -210,7 +214,7 @@ public class NetworkTests
             Host.RunUntil(delegate { return connected; });
             TcpMessage message = (TcpMessage)network.GetMessage(7);
             message.writeInt(21);
-            message.writeUTF("héllo");
+            message.writeUTF(sent);
             short sentSession = message.SessionId;
             network.SendMessage(message);
             Host.RunUntil(delegate { return text != null; });
@@ -218,7 +222,7 @@ public class NetworkTests
             Assert.Equal(0x2425, seenHead);
             Assert.Equal(sentSession, session);
             Assert.Equal(42, value);
-            Assert.Equal("HÉLLO", text);
+            Assert.Equal(sent.ToUpperInvariant(), text);
         }
         finally
         {
@@ -267,13 +271,16 @@ public class NetworkTests
         }
     }
 
-    [Fact]
-    public void ProtoBufTcpRoundTripsAContractThroughTheServer()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(70000)]
+    public void ProtoBufTcpRoundTripsAContractThroughTheServer(int extra)
     {
+        string name = "gate" + new string('-', extra);
         TcpServer server = new TcpServer(delegate(Socket client)
         {
             // The client sends the long head (two zero bytes, then the length); the reply has the
-            // short one.
+            // short one, or the long one for a length over two bytes.
             byte[] head = Read(client, 6);
             byte[] body = Read(client, (head[2] << 24 | head[3] << 16 | head[4] << 8 | head[5]) - 6);
             ProtoPoint point = Serializer.Deserialize<ProtoPoint>(new MemoryStream(body, 2, body.Length - 2));
@@ -281,6 +288,11 @@ public class NetworkTests
             MemoryStream data = new MemoryStream();
             Serializer.Serialize(data, point);
             int length = 4 + (int)data.Length;
+            if (length > 0xFFFF)
+            {
+                length += 4;
+                client.Send(new byte[] { 0, 0, (byte)(length >> 24), (byte)(length >> 16) });
+            }
             client.Send(new byte[] { (byte)(length >> 8), (byte)length, body[0], (byte)(body[1] + 1) });
             client.Send(data.ToArray());
             client.Receive(new byte[1]);
@@ -299,13 +311,13 @@ public class NetworkTests
             ProtoBufTcpMessage message = (ProtoBufTcpMessage)network.GetMessage(5);
             ProtoPoint point = new ProtoPoint();
             point.x = 21;
-            point.name = "gate";
+            point.name = name;
             message.SetData(point);
             network.SendMessage(message);
             Host.RunUntil(delegate { return result != null; });
 
             Assert.Equal(42, result.x);
-            Assert.Equal("gate", result.name);
+            Assert.Equal(name, result.name);
         }
         finally
         {
@@ -418,6 +430,109 @@ public class NetworkTests
         finally
         {
             network.Terminate();
+        }
+    }
+
+    [Theory]
+    [InlineData(false, new byte[] { 0x24, 0x25, 0, 0, 0, 20, 0, 8, 0, 1, 5 })]
+    [InlineData(true, new byte[] { 0 })]
+    [InlineData(true, new byte[] { 0, 0, 0 })]
+    [InlineData(true, new byte[] { 0, 20, 0, 6, 5 })]
+    public void AMessageCutShortByTheServerClosingFailsToDecode(bool protoBuf, byte[] part)
+    {
+        // The server sends the start of a frame (in the length, the long length or the body) and closes.
+        TcpServer server = new TcpServer(delegate(Socket client) { client.Send(part); });
+        Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        try
+        {
+            socket.Connect(IPAddress.Loopback, int.Parse(server.address.Split(',')[1]));
+            ITcpMessage message = protoBuf ? (ITcpMessage)new ProtoBufTcpMessage() : new TcpMessage();
+            bool decoded = true;
+            Thread reader = new Thread(delegate() { decoded = message.decode(socket); });
+            reader.IsBackground = true;
+            reader.Start();
+
+            Assert.True(reader.Join(5000), "decode hangs");
+            Assert.False(decoded);
+        }
+        finally
+        {
+            socket.Close();
+            server.Stop();
+        }
+    }
+
+    [Theory]
+    [InlineData(NetworkType.TcpMessage, new byte[] { 0x24, 0x25, 0, 0, 0, 20, 0, 8, 0, 1, 5 })]
+    [InlineData(NetworkType.ProtoBuffTcp, new byte[] { 0, 20, 0, 8, 5 })]
+    public void AMessageCutShortByTheServerClosingIsNotHandled(NetworkType type, byte[] part)
+    {
+        TcpServer server = new TcpServer(delegate(Socket client) { client.Send(part); });
+        Host.Start();
+        AbstractNetwork network = NetworkConfig.GetNetwork(type);
+        bool handled = false;
+        network.AddMessageListener(8, delegate(MessageBase m) { handled = true; });
+        network.Startup(null);
+        try
+        {
+            network.Connect(server.address);
+            Thread.Sleep(300);
+            Host.Frames(3);
+
+            Assert.False(handled);
+        }
+        finally
+        {
+            network.Terminate();
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void AConnectThatFailsIsReportedOnce()
+    {
+        // A listener with a full queue leaves the next connect unanswered.
+        Socket silent = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        silent.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        silent.Listen(0);
+        IPEndPoint silentEnd = (IPEndPoint)silent.LocalEndPoint;
+        List<Socket> queued = new List<Socket>();
+        for (int i = 0; i < 4; i++)
+        {
+            queued.Add(new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp));
+            queued[i].BeginConnect(silentEnd, null, null);
+        }
+        Thread.Sleep(200);
+        Host.Start();
+        try
+        {
+            // Protobuf TCP is refused (several times: its callback runs beside the waiting Connect),
+            // then gives up on the silent server; TCP is given up on by its caller.
+            string refused = "127.0.0.1," + Host.FreePort();
+            for (int attempt = 0; attempt < 8; attempt++)
+            {
+                string address = attempt < 6 ? refused : "127.0.0.1," + silentEnd.Port;
+                AbstractNetwork network = NetworkConfig.GetNetwork(attempt < 7 ? NetworkType.ProtoBuffTcp : NetworkType.TcpMessage);
+                int errors = 0;
+                network.OnNetworkEvent += delegate(NetworkEventType type, object arg) { errors += type == NetworkEventType.ConnectError ? 1 : 0; };
+                network.Startup(null);
+                network.Connect(address);
+                if (network is TcpNetwork)
+                {
+                    ((TcpNetwork)network).Disconnect();
+                }
+                Host.RunUntil(delegate { return errors > 0; });
+                Thread.Sleep(100);
+                Host.Frames(2);
+                network.Terminate();
+
+                Assert.Equal(1, errors);
+            }
+        }
+        finally
+        {
+            queued.ForEach(delegate(Socket s) { s.Close(); });
+            silent.Close();
         }
     }
 

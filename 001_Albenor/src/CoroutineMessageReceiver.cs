@@ -58,10 +58,9 @@ public class CoroutineMessageReceiver : MonoBehaviour, ITcpMessageReceiver
 			if(mReceiveActive && _socket != null && _socket.Connected && _socket.Available > 0) {
 				MessageBase msg = GetMessage();
 				ITcpMessage tcpMsg = msg as ITcpMessage;
-				if(tcpMsg != null) {
-					tcpMsg.decode(_socket);
+				if(tcpMsg == null || tcpMsg.decode(_socket)) {
+					mReceiveList.Add(msg);
 				}
-				mReceiveList.Add(msg);
 				if(isDebug)	Debug.LogWarning ("ReceiveMessage["+msg.commandId+"]");
 			}
 			yield return 1;

@@ -75,7 +75,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
     {
         get
         {
-            if (BodyLength > 0x7FFF)
+            if (BodyLength > 0x7FFF && 2 + BodyLength <= 0xFFFF)
             {
                 return 2;
             }
@@ -87,7 +87,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
     }
     private void WriteHead()
     {
-        if (BodyLength > 0x7FFF)
+        if (HeadLength == 2)
         {
             _toSend[0] = (byte)((_toSend.Length & 0xFF00) >> 8);
             _toSend[1] = (byte)((_toSend.Length & 0x00FF));
@@ -125,7 +125,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
         int recv = 0;
         do
         {
-            recv += input.Receive(lenBuf, recv, lenBuf.Length - recv, SocketFlags.None);
+            recv += Receive(input, lenBuf, recv, lenBuf.Length - recv);
         }
         while (recv < 2);
 
@@ -139,11 +139,12 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
             {
                 try
                 {
-                    recv += input.Receive(lenBufExtar, recv, 4 - recv, SocketFlags.None);
+                    recv += Receive(input, lenBufExtar, recv, 4 - recv);
                 }
                 catch (Exception e)
                 {
                     Debug.LogError(e);
+                    throw;
                 }
             }
             while (recv < 4);
@@ -163,7 +164,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
         int recv = 0;
         do
         {
-            recv += input.Receive(cmdBuf, recv, cmdBuf.Length - recv, SocketFlags.None);
+            recv += Receive(input, cmdBuf, recv, cmdBuf.Length - recv);
         }
         while (recv < 2);
         commandId = (Int16)((cmdBuf[0] << 8) | (cmdBuf[1]));
@@ -185,7 +186,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
                 recv = 0;
                 do
                 {
-                    int read = input.Receive(chunk, 0, Math.Min(chunk.Length, length - recv), SocketFlags.None);
+                    int read = Receive(input, chunk, 0, Math.Min(chunk.Length, length - recv));
                     body.Write(chunk, 0, read);
                     recv += read;
                 }
@@ -199,6 +200,17 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
         }
 
         SetBuffer(buf);
+    }
+
+    // Reads what has come, up to size bytes; a peer that closed the connection ends the message.
+    private static int Receive(Socket input, byte[] buffer, int offset, int size)
+    {
+        int read = input.Receive(buffer, offset, size, SocketFlags.None);
+        if (read == 0)
+        {
+            throw new EndOfStreamException("The connection closed inside a message");
+        }
+        return read;
     }
     #endregion
 }

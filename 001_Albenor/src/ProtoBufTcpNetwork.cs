@@ -63,7 +63,7 @@ public class ProtoBufTcpNetwork : AbstractNetwork {
 			if (!success) {
 				Disconnect();
 			}
-			else
+			else if (((Socket)ar.AsyncState).Connected)
 			{
 				_receiver.Startup();
 			}
@@ -155,7 +155,8 @@ public class ProtoBufTcpNetwork : AbstractNetwork {
 	}
 	
 	private void ConnectCallBack(IAsyncResult ar) {
-		if(_socket.Connected) {
+		// The socket of this attempt: a connect given up on has already cleared _socket.
+		if(((Socket)ar.AsyncState).Connected) {
 			OnConnected();
 		} else {
 			SLog.Error(this, "ASYNC connect failed");

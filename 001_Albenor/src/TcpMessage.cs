@@ -35,20 +35,20 @@ public class TcpMessage : CustomBufMessage, ITcpMessage {
 	private void DecodeSessionId(Socket input) {
 		int byte_read_sessionId = 0;
 		do {
-			byte_read_sessionId += input.Receive(_sendHead, byte_read_sessionId, 2 - byte_read_sessionId, SocketFlags.None);
+			byte_read_sessionId += Receive(input, _sendHead, byte_read_sessionId, 2 - byte_read_sessionId);
 		} while(byte_read_sessionId < 2);
 		_sessionId = (short)(_sendHead[0] <<8 | _sendHead[1]);
 	}
 	
-	protected virtual short SendMessageLength {
+	protected virtual int SendMessageLength {
 		get {
-			return (short)(BuffIndex + SendHeadLength + SESSION_ID_LENGTH);
+			return BuffIndex + SendHeadLength + SESSION_ID_LENGTH;
 		}
 	}
 	
-	protected virtual short ReceiveBodyLength {
+	protected virtual int ReceiveBodyLength {
 		get {
-			return (short) (_receiveMessageLength - ReceiveHeadLength - SESSION_ID_LENGTH);
+			return _receiveMessageLength - ReceiveHeadLength - SESSION_ID_LENGTH;
 		}
 	}
 	
@@ -99,7 +99,7 @@ public class TcpMessage : CustomBufMessage, ITcpMessage {
 		try {
 			int byte_read_head = 0;
 			do {
-				byte_read_head += input.Receive(_reciveHead, byte_read_head, _reciveHead.Length - byte_read_head, SocketFlags.None);
+				byte_read_head += Receive(input, _reciveHead, byte_read_head, _reciveHead.Length - byte_read_head);
 			} while(byte_read_head < _reciveHead.Length);
 			
 			short _fixTcpMessageHead = (short)(_reciveHead[0] << 8 | _reciveHead[1]);
@@ -111,7 +111,7 @@ public class TcpMessage : CustomBufMessage, ITcpMessage {
 			byte[] bodyBuffer = getBodyBuffer(ReceiveBodyLength);
 			
 			do {
-				_byte_read_message += input.Receive(bodyBuffer, _byte_read_message, ReceiveBodyLength - _byte_read_message, SocketFlags.None);
+				_byte_read_message += Receive(input, bodyBuffer, _byte_read_message, ReceiveBodyLength - _byte_read_message);
 			} while(_byte_read_message < ReceiveBodyLength);
 			SetBuffer(bodyBuffer);
 			return true;
@@ -119,6 +119,15 @@ public class TcpMessage : CustomBufMessage, ITcpMessage {
 			Debug.LogError(e.ToString());
             return false;
 		}
+	}
+	
+	// Reads what has come, up to size bytes; a peer that closed the connection ends the message.
+	private static int Receive(Socket input, byte[] buffer, int offset, int size) {
+		int read = input.Receive(buffer, offset, size, SocketFlags.None);
+		if(read == 0 && size > 0) {
+			throw new System.IO.EndOfStreamException("The connection closed inside a message");
+		}
+		return read;
 	}
 	
 	protected byte[] getBodyBuffer(int size) {

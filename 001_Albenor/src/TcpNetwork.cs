@@ -75,7 +75,7 @@ public class TcpNetwork : AbstractNetwork {
 	}
 	
 	private void ConnectCallBack(IAsyncResult ar) {
-		if(_socket.Connected) {
+		if(((Socket)ar.AsyncState).Connected) {
 			OnConnected();
 		} else {
 			SLog.Error(this, "ASYNC connect failed");
@@ -209,8 +209,9 @@ public class TcpNetwork : AbstractNetwork {
             try {
                 if(_socket.Connected && _socket.Available > 0) {
 					TcpMessage msg = _msgFactory.getReciveMessage();
-                    msg.decode(_socket);
-					CollectMessage(msg);
+                    if(msg.decode(_socket)) {
+						CollectMessage(msg);
+					}
                 } else {
                     continue;
                 }

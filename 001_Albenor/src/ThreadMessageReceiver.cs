@@ -66,9 +66,9 @@ public class ThreadMessageReceiver : MonoBehaviour, ITcpMessageReceiver
                 {
                     MessageBase msg = GetMessage();
                     ITcpMessage tcpMsg = msg as ITcpMessage;
-                    if (tcpMsg != null)
+                    if (tcpMsg != null && !tcpMsg.decode(_socket))
                     {
-                        tcpMsg.decode(_socket);
+                        continue;
                     }
                     lock (mReceiveList)
                     {
