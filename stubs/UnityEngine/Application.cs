@@ -63,7 +63,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// 001_Albenor/Assets, found upwards from the program's folder or the working folder.
+        /// Albenor/Assets, found upwards from the program's folder or the working folder.
         /// </summary>
         public static string dataPath
         {
@@ -81,7 +81,7 @@ namespace UnityEngine
         {
             for (DirectoryInfo dir = new DirectoryInfo(from); dir != null; dir = dir.Parent)
             {
-                string assets = Path.Combine(dir.FullName, "001_Albenor", "Assets");
+                string assets = Path.Combine(dir.FullName, "Albenor", "Assets");
                 if (Directory.Exists(assets))
                 {
                     return assets.Replace("\\", "/");
