@@ -41,7 +41,7 @@ namespace Albenor.Commons.Bundles
 					do {
 						yield return null;
 
-						long l = 0;
+						long partial = 0;
 						// Iterates backward so RemoveAt does not skip entries.
 						for (int j = tasks.Count - 1; j >= 0; j--) {
 							var task = tasks[j];
@@ -71,10 +71,10 @@ namespace Albenor.Commons.Bundles
 							} else {
 								// Partial progress of running tasks, e.g. half of a 2000 byte file
 								// adds 1000.
-								l += (long)(w.progress * d.Size);
+								partial += (long)(w.progress * d.Size);
 							}
 						}
-						result.Update(cur + l);
+						result.Update(cur + partial);
 					} while (tasks.Count >= maxTaskCount || (i == descriptions.Length - 1 && tasks.Count > 0));
 				}
 				result.Result = true;
