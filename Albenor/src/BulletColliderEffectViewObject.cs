@@ -169,7 +169,7 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
         {
             if (item != null)
             {
-                item.gameObject.layer = 9;
+                item.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 

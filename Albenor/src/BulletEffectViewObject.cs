@@ -231,7 +231,7 @@ public class BulletEffectViewObject : AbstractEffectViewObject
             if (r != null)
             {
                 // Every renderer under the effect is moved to layer 9.
-                r.gameObject.layer = 9;
+                r.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 

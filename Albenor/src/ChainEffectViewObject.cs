@@ -208,7 +208,7 @@ public class ChainEffectViewObject : AbstractEffectViewObject
         {
             if (r != null)
             {
-                r.gameObject.layer = 9;
+                r.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 

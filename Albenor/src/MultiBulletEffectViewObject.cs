@@ -273,7 +273,7 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
         {
             if (r != null)
             {
-                r.gameObject.layer = 9;
+                r.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 

@@ -134,7 +134,7 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
         _effectObj.transform.localRotation = direction;
         foreach (Renderer render in _effectObj.GetComponentsInChildren<Renderer>()) {
             if (render != null) {
-                render.gameObject.layer = 9;
+                render.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 

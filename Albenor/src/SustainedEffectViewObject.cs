@@ -50,7 +50,7 @@ public class SustainedEffectViewObject : AbstractEffectViewObject {
         _effectObj.transform.parent = AbstractEffectViewObject.DefaultRootNode;
         foreach (Renderer render in _effectObj.GetComponentsInChildren<Renderer>()) {
             if (render != null) {
-                render.gameObject.layer = 9;
+                render.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 
