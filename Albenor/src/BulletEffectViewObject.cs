@@ -267,23 +267,23 @@ public class BulletEffectViewObject : AbstractEffectViewObject
         }
         else
         {
-            Vector3 position = _targetTransform.position - _sourceTransform.position;
-            if (position.Equals(Vector3.zero))
+            Vector3 toTarget = _targetTransform.position - _sourceTransform.position;
+            if (toTarget.Equals(Vector3.zero))
             {
                 // Source and target at the same spot give a zero vector, which cannot be rotated
                 // or normalized, so +z is used.
-                position = new Vector3(0f, 0f, 1f);
+                toTarget = new Vector3(0f, 0f, 1f);
             }
            
-            // m is the horizontal axis at right angles to the flight direction; turning about it
-            // by angle lifts the launch direction to start the arc.
-            Vector3 m = Quaternion.AngleAxis(-90, new Vector3(0, 1, 0)) * position;
-            m = m.normalized;
-            Vector3 m1 = Quaternion.AngleAxis(angle, m) * position;
-            m1 = m1.normalized;
-            m1 = m1 * speed;
+            // axis is the horizontal axis at right angles to the flight direction; turning about
+            // it by angle lifts the launch direction to start the arc.
+            Vector3 axis = Quaternion.AngleAxis(-90, new Vector3(0, 1, 0)) * toTarget;
+            axis = axis.normalized;
+            Vector3 velocity = Quaternion.AngleAxis(angle, axis) * toTarget;
+            velocity = velocity.normalized;
+            velocity = velocity * speed;
 
-            bulletView.SetParams(m1.x, m1.y, m1.z);
+            bulletView.SetParams(velocity.x, velocity.y, velocity.z);
         }
     }
 
