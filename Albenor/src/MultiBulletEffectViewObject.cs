@@ -292,8 +292,8 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
     public override void SetEffectParams(string[] effectParam)
     {
         speed = float.Parse(effectParam[0]);
-        float disX = float.Parse(effectParam[1]);
-        startOffset = new Vector3(0, 0, disX);
+        float offset = float.Parse(effectParam[1]);
+        startOffset = new Vector3(0, 0, offset);
     }
 
     // 对子弹效果进行赋值
@@ -309,21 +309,21 @@ public class MultiBulletEffectViewObject : AbstractEffectViewObject
         }
         else
         {
-            Vector3 position = _targetTransform.position - _sourceTransform.position;
-            if (position.Equals(Vector3.zero))
+            Vector3 toTarget = _targetTransform.position - _sourceTransform.position;
+            if (toTarget.Equals(Vector3.zero))
             {
                 // When source and target coincide, the source's facing is used so normalizing
                 // still gives a direction.
-                position = _sourceTransform.forward;
+                toTarget = _sourceTransform.forward;
             }
 
             // A random sideways and upward nudge is added before normalizing, so volley bullets
             // fan out; x is in [-0.3, 0.3] and y in [0, 0.3].
-            Vector3 m1 = position.normalized + new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0, 0.3f));
-            m1 = m1.normalized;
-            m1 = m1 * speed;
+            Vector3 velocity = toTarget.normalized + new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0, 0.3f));
+            velocity = velocity.normalized;
+            velocity = velocity * speed;
 
-            bulletView.SetParams(m1.x, m1.y, m1.z);
+            bulletView.SetParams(velocity.x, velocity.y, velocity.z);
         }
     }
 
