@@ -72,12 +72,11 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject {
     private void UpdatePosition() {
         if (transform != null && _targetTransform != null) {
 
-            Vector3 aVec = _targetPos - transform.position;
-            aVec.Normalize();
+            Vector3 dir = _targetPos - transform.position;
+            dir.Normalize();
             // Moves at speed units per second toward a fixed point; speed is 0 while paused, so
             // the bullet stays where it is.
-            Vector3 bVec = (transform.position + (aVec * speed * Time.deltaTime));
-            transform.position = bVec;
+            transform.position = transform.position + (dir * speed * Time.deltaTime);
         }
 
     }
