@@ -140,8 +140,7 @@ public class ChainEffectViewObject : AbstractEffectViewObject
             else
             {
                 checkPos.Normalize();
-                Vector3 position = transform.position + (checkPos*speed*Time.deltaTime);
-                transform.position = position;
+                transform.position = transform.position + (checkPos*speed*Time.deltaTime);
             }
         }
     }

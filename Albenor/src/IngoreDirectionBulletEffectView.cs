@@ -30,8 +30,7 @@ public class IngoreDirectionBulletEffectView : BulletTypeBase {
             else
             {
                 checkPos.Normalize();
-                Vector3 position = source.position + (checkPos * speed * Time.deltaTime);
-                source.position = position;
+                source.position = source.position + (checkPos * speed * Time.deltaTime);
             }
         }
     }

@@ -96,8 +96,7 @@ public class SustainedEffectViewObject : AbstractEffectViewObject {
     /// Keeps the y of the offset so the effect stays at a fixed height above ground.
     /// </summary>
     public void SetPostion(Vector3 pos) {
-        var vec = new Vector3(pos.x, offsetPosition.y, pos.z);
-        _effectObj.transform.localPosition = vec;
+        _effectObj.transform.localPosition = new Vector3(pos.x, offsetPosition.y, pos.z);
     }
 
     public override void SetEffectParams(string[] effectParam) {
