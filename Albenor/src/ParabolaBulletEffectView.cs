@@ -45,11 +45,11 @@ public class ParabolaBulletEffectView : BulletTypeBase {
 
         // The target's horizontal movement since the last frame is added to the position, so the
         // arc keeps following a moving target.
-        Vector3 vector = target.position - targetLastPosition;
+        Vector3 targetMove = target.position - targetLastPosition;
         targetLastPosition = target.position;
 
-        vector.y = 0.0f;
-        position = position + currVelocity * Time.deltaTime + 0.5f * accelerated * Mathf.Pow(Time.deltaTime, 2) + vector;
+        targetMove.y = 0.0f;
+        position = position + currVelocity * Time.deltaTime + 0.5f * accelerated * Mathf.Pow(Time.deltaTime, 2) + targetMove;
         currVelocity = currVelocity + (accelerated * Time.deltaTime);
         source.position = position;
 
