@@ -96,14 +96,14 @@ public abstract class AbstractEffectViewObject : MonoBehaviour
 
     private void SetSouceInternal(ICreatureBip source)
     {
-        Transform targetTransform = null;
+        Transform sourceTransform = null;
         if (source != null)
         {
-            targetTransform = source.GetTransform;
+            sourceTransform = source.GetTransform;
         }
         // Briefly parents to the source at the origin to copy its world yaw into additionRotation,
         // then moves under DefaultRootNode.
-        transform.parent = targetTransform;
+        transform.parent = sourceTransform;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
         // Yaw in radians; e.g. a source facing 90 degrees gives about 1.571.
