@@ -187,14 +187,14 @@ public class CommonEffectViewObject : AbstractEffectViewObject
         {
             return;
         }
-        float deltaTime = Time.time - bornTime;
+        float elapsed = Time.time - bornTime;
 
         // Starts every element whose time has passed in one frame; the loop stops at the first one
         // not yet due because the queue is sorted.
         for (int i = _startStep; i >= 0; i--)
         {
             EffectViewElement element = elementArray[startQueue[i]];
-            if (element.startTime < deltaTime)
+            if (element.startTime < elapsed)
             {
                 if (element.effectPrefab != null)
                 {
@@ -230,7 +230,7 @@ public class CommonEffectViewObject : AbstractEffectViewObject
         for (int i = _endStep; i >= 0; i--)
         {
             EffectViewElement element = elementArray[endQueue[i]];
-            if (element.lastTime >= 0 && element.endTime < deltaTime)
+            if (element.lastTime >= 0 && element.endTime < elapsed)
             {
                 element.Terminate();
                 _endStep--;
