@@ -66,15 +66,15 @@ public class AlertManager : IUpdateListener
         {
             case AlertType.SingleBtn:
                 SLog.Info("Alert", "Open single btn alert");
-                AlbenorModuleManager.GetInstance().OpenUI(1000, 1, data);
+                AlbenorModuleManager.GetInstance().OpenUI((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.SingleBtnUI, data);
                 break;
             case AlertType.TwoBtn:
                 SLog.Info("Alert", "Open two btn alert");
-                AlbenorModuleManager.GetInstance().OpenUI(1000, 2, data);
+                AlbenorModuleManager.GetInstance().OpenUI((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.TwoBtnUI, data);
                 break;
             case AlertType.ThreeBtn:
                 SLog.Info("Alert", "Open three btn alert");
-                AlbenorModuleManager.GetInstance().OpenUI(1000, 3, data);
+                AlbenorModuleManager.GetInstance().OpenUI((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.ThreeBtnUI, data);
                 break;
             case AlertType.Text:
                 alertQueue.Enqueue(data);
@@ -84,7 +84,7 @@ public class AlertManager : IUpdateListener
 
     private void ShowText(AlertData data)
     {
-        AlbenorModuleManager.GetInstance().OpenUI(1000, 0, data);
+        AlbenorModuleManager.GetInstance().OpenUI((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.ToastTextUI, data);
     }
 
     /// <summary>
