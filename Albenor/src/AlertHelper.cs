@@ -64,8 +64,7 @@ public static class AlertHelper
         mAlertData.duration = duration;
 
         var mm = AlbenorModuleManager.GetInstance();
-        bool opened = mm.IsOpen((int)AlbenorModuleDefs.AlertModule, 0);
-        if (!opened)
+        if (!mm.IsOpen((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.ToastTextUI))
         {
             mm.OpenUI((int)AlbenorModuleDefs.AlertModule, (int)AlertModuleUIs.ToastTextUI, mAlertData);
         }
