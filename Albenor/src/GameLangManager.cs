@@ -38,8 +38,7 @@ public class GameLangManager
         get { return _localLang; }
         set
         {
-            GameLanguage preValue = _localLang;
-            if (preValue != value)
+            if (_localLang != value)
             {
                 _localLang = value;
                 LoadLang();
@@ -117,7 +116,6 @@ public class GameLangManager
     /// </summary>
     public string GetString(string key)
     {
-        string data = GameUILangDataForm.GetInstance().GetString(key);
-        return data;
+        return GameUILangDataForm.GetInstance().GetString(key);
     }
 }
