@@ -65,8 +65,7 @@ public class NumericAnimHelper
             if(frameCount == intervalFrame)
             { 
                 frameCount = 0;
-                int num = (int)Mathf.Lerp(startNum,endNum,(totalTime - timer.LeftTime)/totalTime);
-                UpdateNum(num);
+                UpdateNum((int)Mathf.Lerp(startNum,endNum,(totalTime - timer.LeftTime)/totalTime));
             }
         }
     }
