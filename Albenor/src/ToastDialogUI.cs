@@ -155,44 +155,44 @@ public class ToastDialogUI : ADialogUIBase
             if (RealTime.time - lastTopPopTime > toastList[0].nextTime)
             {
                 lastTopPopTime = RealTime.time;
-                lableStruct str;
+                lableStruct entry;
 
                 // A label whose move has finished is reused. A new clone is made only when none
                 // are free.
                 if (unActiveLbl.Count > 0)
                 {
-                    str = unActiveLbl.Dequeue();
+                    entry = unActiveLbl.Dequeue();
                 }
                 else
                 {
-                    str.lbl = GameObject.Instantiate(mLable.widgetGo) as GameObject;
+                    entry.lbl = GameObject.Instantiate(mLable.widgetGo) as GameObject;
                     //新建的也是显示着的，不过移到了最底下
-                    str.isShow = true;
+                    entry.isShow = true;
                 }
-                str.lbl.SetActive(true);
-                str.lbl.transform.parent = gameObject.transform;
+                entry.lbl.SetActive(true);
+                entry.lbl.transform.parent = gameObject.transform;
                 // Each toast starts 240 units below centre and moves up to zero over mDurationTime
                 // while fading to zero alpha over 1.5 s.
-                str.lbl.transform.localPosition = Vector3.up * -240;
-                str.lbl.transform.localScale = Vector3.one;
+                entry.lbl.transform.localPosition = Vector3.up * -240;
+                entry.lbl.transform.localScale = Vector3.one;
 
-                UILabel labelC = str.lbl.GetComponent<UILabel>();
+                UILabel labelC = entry.lbl.GetComponent<UILabel>();
                 labelC.text = toastList[0].str;
                 labelC.alpha = 1.0f;
 
-                TweenAlpha tween = TweenAlpha.Begin(str.lbl, 1.5f, 0f);
+                TweenAlpha tween = TweenAlpha.Begin(entry.lbl, 1.5f, 0f);
                 // The fade uses the parent's TweenAlpha curve when one exists, so it matches the
                 // dialog's own fade.
-                if(str.lbl.transform.parent != null && str.lbl.transform.parent.GetComponent<TweenAlpha>() != null)
+                if(entry.lbl.transform.parent != null && entry.lbl.transform.parent.GetComponent<TweenAlpha>() != null)
                 {
-                    tween.animationCurve = str.lbl.transform.parent.GetComponent<TweenAlpha>().animationCurve;
+                    tween.animationCurve = entry.lbl.transform.parent.GetComponent<TweenAlpha>().animationCurve;
                 }
 
                 // Labels are recycled in first-in-first-out order. This assumes the moves finish
                 // in the same order they started, which holds while they all share one duration.
-                TweenPosition.Begin(str.lbl, mDurationTime, Vector3.zero).onFinished.Add(new EventDelegate(FinishAnim));
+                TweenPosition.Begin(entry.lbl, mDurationTime, Vector3.zero).onFinished.Add(new EventDelegate(FinishAnim));
 
-                activeLbl.Enqueue(str);
+                activeLbl.Enqueue(entry);
                 toastList.RemoveAt(0);
             }
         }
