@@ -58,14 +58,14 @@ public class AlbenorSceneArea : ASceneResData
         // The path is the Effects type name, a slash, then the effect id. Loading is asynchronous,
         // so the effect appears after this method returns, and nothing is created on error.
         var loadreq = BundleResources.GetResources().LoadAssetAsync<GameObject>(AlbenorResType.Effects.ToString() + '/' + effid);
-        loadreq.OnCallback((loadreq2) =>
+        loadreq.OnCallback((r) =>
         {
-            if (!string.IsNullOrEmpty(loadreq2.Error))
+            if (!string.IsNullOrEmpty(r.Error))
             {
                 Debug.LogWarningFormat("加载特效 [{0}] 失败.Error：{1}", effid, loadreq.Error);
                 return;
             }
-            var go = GameObject.Instantiate(loadreq2.Result) as GameObject;
+            var go = GameObject.Instantiate(r.Result) as GameObject;
             go.transform.SetParent(transform, false);
             // SetParent with false keeps local values, so the effect sits 3 units above the area's
             // origin.
