@@ -128,9 +128,9 @@ public class OCCamera : MonoBehaviour
             }
         }
         Dictionary<Renderer, bool> rendererSettings = new Dictionary<Renderer, bool>();
-        foreach (OCAreaVisibleSetting area in mAreaToSetting.Values)
+        foreach (OCAreaVisibleSetting areaSetting in mAreaToSetting.Values)
         {
-            UpdateRendererVisibleState(area.area, rendererSettings, area.visibleState == OCVisibleState.Visible);
+            UpdateRendererVisibleState(areaSetting.area, rendererSettings, areaSetting.visibleState == OCVisibleState.Visible);
             yield return null;
         }
         foreach (Renderer rd in rendererSettings.Keys)
