@@ -175,9 +175,9 @@ public class SimpleBgmManager : ABgmManager
 		this.ReleasePrev();
 	}
 
-	public void MuteBgm(bool flag)
+	public void MuteBgm(bool mute)
 	{
-		Mute = flag;
+		Mute = mute;
 	}
 
 	//播放bgm
