@@ -49,7 +49,7 @@ public class AlbenorSceneArea : ASceneResData
         RaycastHit rayHit;
         // Raycast hits only layer 11. Starting 500 above and casting 800 down finds ground between
         // 500 above and 300 below the current position.
-        int layermask = 1 << 11; 
+        int layermask = 1 << LayerConfig.RuntimeTerrainLayer; 
         if (Physics.Raycast (transform.position + new Vector3(0f,500f,0f), Vector3.down, out rayHit, 800, layermask))
         {
             transform.position = new Vector3(rayHit.point.x, rayHit.point.y, rayHit.point.z);
