@@ -44,7 +44,7 @@ public class SimpleFxViewObject : AbstractEffectViewObject {
 
         foreach (Renderer render in _fxObj.GetComponentsInChildren<Renderer>()) {
             if (render != null) {
-                render.gameObject.layer = 9;
+                render.gameObject.layer = LayerConfig.SkillLayer;
             }
         }
 
