@@ -41,7 +41,7 @@ namespace Albenor
 
 		private List<string> hosts = new List<string>();
 		public AsyncHttpClient(String[] hosts, int appId, int channelId, string signKey)
-			: this(hosts, appId, channelId, signKey, (String)null)
+			: this(hosts, appId, channelId, signKey, null)
 		{
 		}
 
