@@ -80,7 +80,7 @@ public class HttpMessage : CustomBufMessage
             hwreq = WebRequest.Create(_wwwUrl) as HttpWebRequest;
             hwreq.Method = "POST";
             hwreq.ContentType = "application/octet-stream";
-            IAsyncResult ir = (IAsyncResult)hwreq.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), hwreq);
+            IAsyncResult ir = hwreq.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), hwreq);
             ThreadPool.RegisterWaitForSingleObject(ir.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), hwreq, 15000, true);
 
         }
@@ -111,7 +111,7 @@ public class HttpMessage : CustomBufMessage
                 postStream.Close();
             }
 
-            IAsyncResult r = (IAsyncResult)hwreq.BeginGetResponse(new AsyncCallback(ResponseCallback), hwreq);
+            IAsyncResult r = hwreq.BeginGetResponse(new AsyncCallback(ResponseCallback), hwreq);
             ThreadPool.RegisterWaitForSingleObject(r.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), hwreq, 5000, true);
         }
         catch (Exception e)
@@ -133,8 +133,7 @@ public class HttpMessage : CustomBufMessage
                 MemoryStream responseContent = new MemoryStream();
                 streamResponse.CopyTo(responseContent);
 
-                byte[] bsz = responseContent.ToArray();
-                SetBuffer(bsz);
+                SetBuffer(responseContent.ToArray());
             }
         }
         catch (Exception e)
