@@ -114,32 +114,32 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
     {
         _toSend[HeadLength] = (byte)((commandId & 0xFF00) >> 8);
         _toSend[HeadLength + 1] = (byte)((commandId & 0X00FF));
-        _bodyBuffer.CopyTo(_toSend, HeadLength + 2);
+        _bodyBuffer.CopyTo(_toSend, HeadLength + MSG_CMD_LENGTH);
     }
     #endregion
 
     #region 接受
     private int DecodeLength(Socket input)
     {
-        byte[] lenBuf = new byte[2];
+        byte[] lenBuf = new byte[ReceiveHeadLength];
         int recv = 0;
         do
         {
             recv += Receive(input, lenBuf, recv, lenBuf.Length - recv);
         }
-        while (recv < 2);
+        while (recv < ReceiveHeadLength);
 
         UInt16 msgLenth = (UInt16)((lenBuf[0] << 8) | (lenBuf[1]));
 
         if (msgLenth == 0)
         {
-            byte[] lenBufExtar = new byte[4];
+            byte[] lenBufExtar = new byte[ReceiveHeadExtraLength];
             recv = 0;
             do
             {
                 try
                 {
-                    recv += Receive(input, lenBufExtar, recv, 4 - recv);
+                    recv += Receive(input, lenBufExtar, recv, ReceiveHeadExtraLength - recv);
                 }
                 catch (Exception e)
                 {
@@ -147,7 +147,7 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
                     throw;
                 }
             }
-            while (recv < 4);
+            while (recv < ReceiveHeadExtraLength);
 
 
             int msgLenthExtar = (lenBufExtar[0] << 24) | (lenBufExtar[1] << 16) | (lenBufExtar[2] << 8) | lenBufExtar[3];
@@ -160,17 +160,17 @@ public class ProtoBufTcpMessage : ProtoBufMessage, ITcpMessage
 
     private void DecodeBody(Socket input, int bodyLenghth)
     {
-        byte[] cmdBuf = new byte[2];
+        byte[] cmdBuf = new byte[MSG_CMD_LENGTH];
         int recv = 0;
         do
         {
             recv += Receive(input, cmdBuf, recv, cmdBuf.Length - recv);
         }
-        while (recv < 2);
+        while (recv < MSG_CMD_LENGTH);
         commandId = (Int16)((cmdBuf[0] << 8) | (cmdBuf[1]));
 
 
-        int length = bodyLenghth - 2;
+        int length = bodyLenghth - MSG_CMD_LENGTH;
 
         if (length < 0)
         {
