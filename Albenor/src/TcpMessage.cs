@@ -35,8 +35,8 @@ public class TcpMessage : CustomBufMessage, ITcpMessage {
 	private void DecodeSessionId(Socket input) {
 		int byte_read_sessionId = 0;
 		do {
-			byte_read_sessionId += Receive(input, _sendHead, byte_read_sessionId, 2 - byte_read_sessionId);
-		} while(byte_read_sessionId < 2);
+			byte_read_sessionId += Receive(input, _sendHead, byte_read_sessionId, SESSION_ID_LENGTH - byte_read_sessionId);
+		} while(byte_read_sessionId < SESSION_ID_LENGTH);
 		_sessionId = (short)(_sendHead[0] <<8 | _sendHead[1]);
 	}
 	
