@@ -28,7 +28,7 @@ public class GV
     static bool bIsSpeakerOpen = false;
     static bool bHaveJoin = false;
 
-    static IGCloudVoice.MemberVoiceHandler da;
+    static IGCloudVoice.MemberVoiceHandler memberVoiceHandler;
 
     string mOpenId = string.Empty;
 
