@@ -60,14 +60,12 @@ public class UIDisplayer : MonoBehaviour
 
 	protected void AddToLayer(string layer, AAlbenorUIBase ui)
 	{
-		UI2DLayer layer2 = this.GetLayer(layer);
-		layer2.AddUI(ui);
+		this.GetLayer(layer).AddUI(ui);
 	}
 
 	protected void RemoveFromLayer(string layer, AAlbenorUIBase ui)
 	{
-		UI2DLayer layer2 = this.GetLayer(layer);
-		layer2.RemoveUI(ui);
+		this.GetLayer(layer).RemoveUI(ui);
 	}
 
 	public UI2DLayer GetLayer(string layer)
@@ -81,7 +79,7 @@ public class UIDisplayer : MonoBehaviour
 
 	public void PlaceLayers()
 	{
-		float num = (float)this.baseDepth;
+		float depth = this.baseDepth;
 		List<UI2DLayer> list = new List<UI2DLayer>();
 		list.AddRange(this._layers.Values);
 		// Sorts by sortIndex because the SortedDictionary is ordered by name, not by intended
@@ -92,15 +90,15 @@ public class UIDisplayer : MonoBehaviour
 		});
 		for (int i = 0; i < list.Count; i++)
 		{
-			UI2DLayer uI2DLayer = list[i];
-			uI2DLayer.Depth = num;
-			num += uI2DLayer.Thickness;
-			UIPanel uIPanel = AlbenorGeneralUtils.EnsureComponent<UIPanel>(uI2DLayer.gameObject);
-			uIPanel.renderQueue = UIPanel.RenderQueue.StartAt;
+			UI2DLayer layer = list[i];
+			layer.Depth = depth;
+			depth += layer.Thickness;
+			UIPanel panel = AlbenorGeneralUtils.EnsureComponent<UIPanel>(layer.gameObject);
+			panel.renderQueue = UIPanel.RenderQueue.StartAt;
 			// Integer math. Example: baseDepth 20000, layer index 2 gives 3500+1000+200 = 4700.
-			uIPanel.startingRenderQueue = 3500 + this.baseDepth / 10000 * 500 + i * 100;
+			panel.startingRenderQueue = 3500 + this.baseDepth / 10000 * 500 + i * 100;
 			// Panel depth is one below the layer depth, rounded up.
-			uIPanel.depth = Mathf.CeilToInt(uI2DLayer.Depth - 1f);
+			panel.depth = Mathf.CeilToInt(layer.Depth - 1f);
 		}
 	}
 
@@ -110,13 +108,13 @@ public class UIDisplayer : MonoBehaviour
 	/// </summary>
 	public void SetLayers(params string[] layerIds)
 	{
-		foreach (string text in layerIds)
+		foreach (string layerId in layerIds)
 		{
-			GameObject gameObject = new GameObject(text);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			this._layers.Add(text, AlbenorGeneralUtils.EnsureComponent<UI2DLayer>(gameObject));
+			GameObject go = new GameObject(layerId);
+			go.transform.parent = base.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
+			this._layers.Add(layerId, AlbenorGeneralUtils.EnsureComponent<UI2DLayer>(go));
 		}
 		this.PlaceLayers();
 	}
@@ -126,12 +124,12 @@ public class UIDisplayer : MonoBehaviour
 	/// </summary>
 	public void SetLayer(string layerId, int index)
 	{
-		GameObject gameObject = new GameObject(layerId);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		UI2DLayer uI2DLayer = AlbenorGeneralUtils.EnsureComponent<UI2DLayer>(gameObject);
-		uI2DLayer.sortIndex = index;
-		this._layers.Add(layerId, uI2DLayer);
+		GameObject go = new GameObject(layerId);
+		go.transform.parent = base.transform;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
+		UI2DLayer layer = AlbenorGeneralUtils.EnsureComponent<UI2DLayer>(go);
+		layer.sortIndex = index;
+		this._layers.Add(layerId, layer);
 	}
 }
