@@ -75,12 +75,12 @@ public class UI2DLayer : MonoBehaviour
 		{
 			return;
 		}
-		float num = this.baseDepth;
+		float depth = this.baseDepth;
 		for (int i = 0; i < this.UIList.Count; i++)
 		{
-			AAlbenorUIBase aAlbenorUIBase = this.UIList[i];
-			aAlbenorUIBase.Depth = num;
-			num += aAlbenorUIBase.Thickness;
+			AAlbenorUIBase ui = this.UIList[i];
+			ui.Depth = depth;
+			depth += ui.Thickness;
 		}
 		this._isDirty = false;
 	}
