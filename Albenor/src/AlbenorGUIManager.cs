@@ -30,26 +30,26 @@ public class AlbenorGUIManager : MonoBehaviour
 	{
 		if (AlbenorGUIManager._instance == null)
 		{
-			UnityEngine.Object[] array = UnityEngine.Object.FindObjectsOfType(typeof(AlbenorGUIManager));
-			if (array == null || (int)array.Length == 0)
+			UnityEngine.Object[] managers = UnityEngine.Object.FindObjectsOfType(typeof(AlbenorGUIManager));
+			if (managers == null || managers.Length == 0)
 			{
-				GameObject gameObject = new GameObject("AlbenorGUIManager", new Type[]
+				GameObject go = new GameObject("AlbenorGUIManager", new Type[]
 				{
 					typeof(AlbenorGUIManager)
 				});
-				AlbenorGUIManager._instance = gameObject.GetComponent<AlbenorGUIManager>();
+				AlbenorGUIManager._instance = go.GetComponent<AlbenorGUIManager>();
 			}
 			else
 			{
-				for (int i = 0; i < (int)array.Length; i++)
+				for (int i = 0; i < managers.Length; i++)
 				{
 					if (i == 0)
 					{
-						AlbenorGUIManager._instance = (array[i] as AlbenorGUIManager);
+						AlbenorGUIManager._instance = (managers[i] as AlbenorGUIManager);
 					}
 					else
 					{
-						UnityEngine.Object.Destroy(array[i]);
+						UnityEngine.Object.Destroy(managers[i]);
 					}
 				}
 			}
@@ -81,10 +81,10 @@ public class AlbenorGUIManager : MonoBehaviour
 	/// </summary>
 	public void Startup(object param = null)
 	{
-		foreach (UIDisplayer uIDisplayer in this.displayerList)
+		foreach (UIDisplayer displayer in this.displayerList)
 		{
-			uIDisplayer.Init();
-			this.displayerDic.Add(uIDisplayer.name, uIDisplayer);
+			displayer.Init();
+			this.displayerDic.Add(displayer.name, displayer);
 		}
 	}
 
@@ -108,9 +108,8 @@ public class AlbenorGUIManager : MonoBehaviour
 
 	public bool ShowUI(AAlbenorUIBase toShow)
 	{
-		UIPreOpenCheckResult uIPreOpenCheckResult = this.PreOpenCheck(toShow);
 		// PreOpenCheck always answers CanOpen here, so this branch never returns false.
-		if (uIPreOpenCheckResult != UIPreOpenCheckResult.CanOpen)
+		if (this.PreOpenCheck(toShow) != UIPreOpenCheckResult.CanOpen)
 		{
 			return false;
 		}
@@ -141,11 +140,11 @@ public class AlbenorGUIManager : MonoBehaviour
 		}
 		else
 		{
-			UIAnimatorBase uIAnimatorBase = UIAnimatorFactory.CreateAnimator(toShow.OpenAnim);
+			UIAnimatorBase animator = UIAnimatorFactory.CreateAnimator(toShow.OpenAnim);
 			// With an animation, OnOpenComplete runs from the animator's completion event, not
 			// before ShowUI returns.
-			uIAnimatorBase.OnAnimComplete += new AlbenorSimpleDele(toShow.OnOpenComplete);
-			uIAnimatorBase.Play(toShow);
+			animator.OnAnimComplete += new AlbenorSimpleDele(toShow.OnOpenComplete);
+			animator.Play(toShow);
 		}
 		return true;
 	}
@@ -203,31 +202,31 @@ public class AlbenorGUIManager : MonoBehaviour
 
 	private void SetUICameraView()
 	{
-		UIRoot component = base.GetComponent<UIRoot>();
+		UIRoot root = base.GetComponent<UIRoot>();
 		// 720 is the default, kept when no screen rule below matches.
 		this.manualHeight = 720;
-		float num = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / (float)Screen.height;
 		if (Screen.width == 1024 && Screen.height == 768)
 		{
-			component.manualHeight = 960;
+			root.manualHeight = 960;
 		}
 		else if (Screen.width == 2048 && Screen.height == 1536)
 		{
-			component.manualHeight = 960;
+			root.manualHeight = 960;
 		}
 		else if (Screen.width == 1920 && Screen.height == 1152)
 		{
-			component.manualHeight = 770;
+			root.manualHeight = 770;
 		}
-		else if (num == 1.6f)
+		else if (aspect == 1.6f)
 		{
-			component.manualHeight = 800;
+			root.manualHeight = 800;
 		}
-		else if (Mathf.Abs(num - 1.66666f) < 0.001f)
+		else if (Mathf.Abs(aspect - 1.66666f) < 0.001f)
 		{
-			component.manualHeight = 770;
+			root.manualHeight = 770;
 		}
-		this.manualHeight = component.manualHeight;
+		this.manualHeight = root.manualHeight;
 	}
 
 	public void CloseUIWhenEnterInstance()
