@@ -19,11 +19,11 @@ public class AlbenorDialogModule : AAlbenorModuleBase
         {
             // Operation 5 hands a new toast to the open Toast UI at index 0. If the toast is not
             // open, the call does nothing.
-            case 5:
-                ToastDialogUI iui = GetOpennedUi(0) as ToastDialogUI;
-                if (iui != null)
+            case (int)AlertModuleCalls.ToastTextRefresh:
+                ToastDialogUI toast = GetOpennedUi((int)AlertModuleUIs.ToastTextUI) as ToastDialogUI;
+                if (toast != null)
                 {
-                    iui.PopItem(param);
+                    toast.PopItem(param);
                 }
                 break;
         }
@@ -36,11 +36,11 @@ public class AlbenorDialogModule : AAlbenorModuleBase
     /// </summary>
     protected override void RegistUIs()
     {
-        RegistUI(new UIRegisttryData(0, "Toast", typeof(ToastDialogUI)));
-        RegistUI(new UIRegisttryData(1, "SingleBtnDialog", typeof(SingleBtnDialogUI)));
-        RegistUI(new UIRegisttryData(2, "TwoBtnDialog", typeof(TwoBtnDialogUI)));
-        RegistUI(new UIRegisttryData(3, "ThreeBtnDialog", typeof(ThreeBtnDialogUI)));
-        RegistUI(new UIRegisttryData(4, "Loading", typeof(LoadingDialogUI)));
+        RegistUI(new UIRegisttryData((int)AlertModuleUIs.ToastTextUI, "Toast", typeof(ToastDialogUI)));
+        RegistUI(new UIRegisttryData((int)AlertModuleUIs.SingleBtnUI, "SingleBtnDialog", typeof(SingleBtnDialogUI)));
+        RegistUI(new UIRegisttryData((int)AlertModuleUIs.TwoBtnUI, "TwoBtnDialog", typeof(TwoBtnDialogUI)));
+        RegistUI(new UIRegisttryData((int)AlertModuleUIs.ThreeBtnUI, "ThreeBtnDialog", typeof(ThreeBtnDialogUI)));
+        RegistUI(new UIRegisttryData((int)AlertModuleUIs.LoadingUI, "Loading", typeof(LoadingDialogUI)));
     }
 
     #region 模块属性
