@@ -37,7 +37,7 @@ public class NGUIBgSpriteFixer : MonoBehaviour
 	
 	private void ScaleTexture (ScaleType Type) 
 	{
-		if (Screen.width == 1280 && Screen.height == 720) 
+		if (Screen.width == Texture_Width && Screen.height == Texture_Height) 
 			return;
 		
 		if (m_uiRoot == null)
