@@ -16,7 +16,7 @@ public abstract class AAlbenorModuleBase
     protected ModuleCommandCache _commandCachae = new ModuleCommandCache();
 
     /// <summary>
-    /// Nothing in the shown code reads or writes this list.
+    /// Nothing reads or writes this list.
     /// </summary>
     private List<object> resList = new List<object>();
 
