@@ -51,8 +51,7 @@ public class PlayerPrefsHelper
 
     public static void SaveMessage(string key, HexStrMessage message)
     {
-        string str = message.ToHexString();
-        SaveRaw(key, str);
+        SaveRaw(key, message.ToHexString());
     }
 
     /// <summary>
