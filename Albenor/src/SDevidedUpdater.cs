@@ -96,14 +96,12 @@ public class SDevidedUpdater
 
     private void InternalAddUpdateListener(IUpdateListener listener)
     {
-        var queue = getQueueFromListener(listener);
-        queue.Add(listener);
+        getQueueFromListener(listener).Add(listener);
     }
 
     private void InternalRemoveUpdateListener(IUpdateListener listener)
     {
-        var queue = getQueueFromListener(listener);
-        queue.Remove(listener);
+        getQueueFromListener(listener).Remove(listener);
     }
 
     #endregion Private Methods
